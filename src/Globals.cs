@@ -188,7 +188,7 @@ public class Globals : MonoBehaviour
 		// Count turns that player had during the round.
 		if(mGameState == GameState.Playing && mCurrentPlayerPosition == CardPosition.Player_Bottom)
 		{
-			Player.mAwardStats[(int)Player.RoundStats.TurnsTaken]++;
+			Player.mAwardStats[(int)Player.AwardStats.TurnsThisRound]++;
 		}
 	}
 	
@@ -394,14 +394,14 @@ public class Globals : MonoBehaviour
 			if(winningPlayer.m_CardPosition == CardPosition.Player_Bottom)
 			{
 				// No cards drawn this round: complete Drawless_Round.
-				if(Player.mAwardStats[(int)Player.RoundStats.CardsDrawn] == 0)
+				if(Player.mAwardStats[(int)Player.AwardStats.CardsDrawn_Round] == 0)
 				{
 					ProfileScreen.SetAwardsCompleted(CardPosition.Player_Bottom, 
 														ProfileScreen.Awards.Drawless_Round);
 				}
 				
 				// Complete Button_Pusher.
-				if(Player.mAwardStats[(int)Player.RoundStats.FirstOut] == 0)
+				if(Player.mAwardStats[(int)Player.AwardStats.LastCardFailures_Round] == 0)
 				{
 					ProfileScreen.SetAwardsCompleted(CardPosition.Player_Bottom, 
 														ProfileScreen.Awards.Button_Pusher);
@@ -419,7 +419,7 @@ public class Globals : MonoBehaviour
 					}
 				
 					// Check for three knockouts.
-					if(Player.mAwardStats[(int)Player.RoundStats.KnockoutsMade] == 3)
+					if(Player.mAwardStats[(int)Player.AwardStats.PlayersEliminated_Round] == 3)
 					{
 						// Complete the Eliminator award.
 						ProfileScreen.SetAwardsCompleted(CardPosition.Player_Bottom,
@@ -427,10 +427,10 @@ public class Globals : MonoBehaviour
 						
 						// Track the Eliminator award total. This will put the player into
 						// the run to earned the Master Eliminator award.
-						Player.mAwardStats[(int)Player.RoundStats.EliminatorAwards]++;
+						Player.mAwardStats[(int)Player.AwardStats.RoundsAllPlayersEliminated]++;
 						
 						// Award Triple Kill if the player took 3 turns or fewer.
-						if(Player.mAwardStats[(int)Player.RoundStats.TurnsTaken] <= 3)
+						if(Player.mAwardStats[(int)Player.AwardStats.TurnsThisRound] <= 3)
 						{
 							// Complete the Triple Kill award.
 							ProfileScreen.SetAwardsCompleted(CardPosition.Player_Bottom,
@@ -439,7 +439,7 @@ public class Globals : MonoBehaviour
 					}
 					
 					// Check for a Twos mishap.
-					if(Player.mAwardStats[(int)Player.RoundStats.TwosMishaps] == 3)
+					if(Player.mAwardStats[(int)Player.AwardStats.EliminationsByTwo] == 3)
 					{
 						// Complete the Twos For Everyone award.
 						ProfileScreen.SetAwardsCompleted(CardPosition.Player_Bottom,
@@ -447,7 +447,7 @@ public class Globals : MonoBehaviour
 					}
 					
 					// Check for a Jokers mishap.
-					if(Player.mAwardStats[(int)Player.RoundStats.JokersMishaps] == 3)
+					if(Player.mAwardStats[(int)Player.AwardStats.EliminationsByJoker] == 3)
 					{
 						// Complete the Joker For Everyone award.
 						ProfileScreen.SetAwardsCompleted(CardPosition.Player_Bottom,
@@ -495,7 +495,7 @@ public class Globals : MonoBehaviour
 			}
 				
 			// Check for master eliminator award.
-			if(Player.mAwardStats[(int)Player.RoundStats.EliminatorAwards] == 3)
+			if(Player.mAwardStats[(int)Player.AwardStats.RoundsAllPlayersEliminated] == 3)
 			{
 				ProfileScreen.SetAwardsCompleted(playerWhoWentOut, ProfileScreen.Awards.Master_Eliminator);
 			}
@@ -524,21 +524,21 @@ public class Globals : MonoBehaviour
 		if(playerWhoWentOut == CardPosition.Player_Bottom)
 		{
 			// Drawless Match has it's record against it if any cards were drawn by the player.
-			if(Player.mAwardStats[(int)Player.RoundStats.MatchCardsDrawn] == 0)
+			if(Player.mAwardStats[(int)Player.AwardStats.CardsDrawn_Match] == 0)
 			{
 				ProfileScreen.SetAwardsCompleted(CardPosition.Player_Bottom, 
 													ProfileScreen.Awards.Drawless_Match);
 			}	
 	
 			// Speed Dialer award.
-			if(Player.mAwardStats[(int)Player.RoundStats.FastestLastCard] == 0)
+			if(Player.mAwardStats[(int)Player.AwardStats.LastCardFailures_Match] == 0)
 			{
 				ProfileScreen.SetAwardsCompleted(CardPosition.Player_Bottom, 
 													ProfileScreen.Awards.Speed_Dialer);
 			}
 				
 			// Dominator award.
-			if(Player.mAwardStats[(int)Player.RoundStats.TimeAfterFirstOut] == 0)
+			if(Player.mAwardStats[(int)Player.AwardStats.RoundsLost] == 0)
 			{
 				ProfileScreen.SetAwardsCompleted(CardPosition.Player_Bottom, 
 													ProfileScreen.Awards.Dominator);

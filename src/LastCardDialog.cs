@@ -212,8 +212,8 @@ public class LastCardDialog : MonoBehaviour
                     if (m_LastCardWinner.m_CardPosition != Globals.CardPosition.Player_Bottom)
                     {
                         //Fail, I mean Win
-                        Player.mAwardStats[(int)Player.Awards.Rev_Counter] += 1;
-                        Player.mAwardStats[(int)Player.Awards.Epic_Fail] += 1;
+                        Player.mAwardStats[(int)Player.AwardStats.LastCardFailures_Round] += 1;
+                        Player.mAwardStats[(int)Player.AwardStats.LastCardFailures_Match] += 1;
                     }
 
                     // The current player is the one on one card; if that player wins the call
@@ -245,8 +245,8 @@ public class LastCardDialog : MonoBehaviour
                         if (ProfileScreen.mGameType == ProfileScreen.GameType.Elimination
                             && m_LastCardWinner.m_CardPosition == Globals.CardPosition.Player_Bottom)
                         {
-                            Player.mAwardStats[(int)Player.Awards.Death_Wish]++;
-                            Player.mAwardStats[(int)Player.Awards.Butter_Fingers]++;
+                            Player.mAwardStats[(int)Player.AwardStats.PlayersEliminated_Round]++;
+                            Player.mAwardStats[(int)Player.AwardStats.PlayersEliminated_Match]++;
                         }
                     }
 
@@ -279,8 +279,8 @@ public class LastCardDialog : MonoBehaviour
                     if (Globals.mCurrentPlayerPosition == Globals.CardPosition.Player_Bottom)
                     {
                         //Fail, I mean Win
-                        Player.mAwardStats[(int)Player.Awards.Rev_Counter] += 1;
-                        Player.mAwardStats[(int)Player.Awards.Epic_Fail] += 1;
+                        Player.mAwardStats[(int)Player.AwardStats.LastCardFailures_Round] += 1;
+                        Player.mAwardStats[(int)Player.AwardStats.LastCardFailures_Match] += 1;
                     }
 
                     // Offsets 1 to 4 reach all four seats, assuming GetNextPlayerPosition wraps

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using SharedCode;
+using static SharedCode;
 
 [RequireComponent(typeof(HandLocation))]
 public class Player : MonoBehaviour 
@@ -89,7 +89,7 @@ public class Player : MonoBehaviour
 			StartAIWait(Random.Range(1, 3));
 		}
 		
-		if(Globals.mGameState != Globals.GameState.None)
+		if(Globals.mGameState != Globals.GameState.Pregame)
 		{
 			SortCards();
 		}

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using SharedCode;
+using static SharedCode;
 
 public partial class PlayingCard : MonoBehaviour, IComparable<PlayingCard>
 {
@@ -635,8 +635,8 @@ public partial class PlayingCard : MonoBehaviour, IComparable<PlayingCard>
 
                 DrawCard(Globals.CardPosition.Player_Bottom);
 
-                Player.mAwardStats[(int)Player.StatType.DeckDraws]++;
-                Player.mAwardStats[(int)Player.StatType.TotalDrawn]++;
+                Player.mAwardStats[(int)Player.AwardStats.CardsDrawn_Round]++;
+                Player.mAwardStats[(int)Player.AwardStats.CardsDrawn_Match]++;
 
                 FaceUp = true;
             }
@@ -822,9 +822,9 @@ public partial class PlayingCard : MonoBehaviour, IComparable<PlayingCard>
 
                     if (ProfileScreen.mGameType == ProfileScreen.GameType.Elimination)
                     {
-                        Player.mAwardStats[(int)Player.StatType.EliminationRounds]++;
-                        Player.mAwardStats[(int)Player.StatType.Nukes]++;
-                        Player.mAwardStats[(int)Player.StatType.OpponentsBusted]++;
+                        Player.mAwardStats[(int)Player.AwardStats.PlayersEliminated_Round]++;
+                        Player.mAwardStats[(int)Player.AwardStats.EliminationsByJoker]++;
+                        Player.mAwardStats[(int)Player.AwardStats.PlayersEliminated_Match]++;
                         SharedCode.LeaderBoardStats.IncrementValue(SharedCode.LeaderBoardStats.StatsType.PlayersEliminated, 1.0f);
                     }
                 }
@@ -920,9 +920,9 @@ public partial class PlayingCard : MonoBehaviour, IComparable<PlayingCard>
 
                         if (ProfileScreen.mGameType == ProfileScreen.GameType.Elimination)
                         {
-                            Player.mAwardStats[(int)Player.StatType.EliminationRounds]++;
-                            Player.mAwardStats[(int)Player.StatType.Twos]++;
-                            Player.mAwardStats[(int)Player.StatType.OpponentsBusted]++;
+                            Player.mAwardStats[(int)Player.AwardStats.PlayersEliminated_Round]++;
+                            Player.mAwardStats[(int)Player.AwardStats.EliminationsByTwo]++;
+                            Player.mAwardStats[(int)Player.AwardStats.PlayersEliminated_Match]++;
                         }
                     }
                     else if (Globals.GetNextPlayerPosition(1) == mPlayerOfTheFirstTwo.m_CardPosition &&
