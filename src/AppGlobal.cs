@@ -27,6 +27,7 @@ public class AppGlobal : MonoBehaviour {
 	void Start ()
 	{
 		InitScale ();
+		InitInstallID ();
 	}
 
 	static void InitScale ()

@@ -170,6 +170,28 @@ public class WebInterface : MonoBehaviour
 	//---------------------
 	public event OnRegisterDeviceComplete_EventHandler OnRegisterDeviceComplete;
 	public delegate void OnRegisterDeviceComplete_EventHandler(string response);
+	public void StartRegisterMemberDevice(string userName)
+	{
+		StartCoroutine(RegisterMemberDevice(userName));
+	}
+	/// <summary>
+	/// The raw reply, such as &lt;Member UserID="7" UserName="Alice" /&gt;, goes to listeners
+	/// unparsed; it is empty when the request failed.
+	/// </summary>
+	private IEnumerator RegisterMemberDevice(string userName)
+	{
+		WWWForm frm = new WWWForm();
+		frm.AddField("act", "RegisterMemberDevice");
+		frm.AddField("uname", userName);
+		AppendStandardParams(ref frm);
+
+		WWW w = new WWW(SharedCode.TELLEREN_Data, frm);
+		yield return w;
+		if(OnRegisterDeviceComplete != null)
+		{
+			OnRegisterDeviceComplete(w.text);
+		}
+	}
 
 	//---------------------
 	// MemberDevices
