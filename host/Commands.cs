@@ -91,13 +91,21 @@ public static class Commands
 			}
 		}
 		Camera camera = Camera.mainCamera;
+		List<PlayingCard> cards = new List<PlayingCard>();
 		foreach (PlayingCard card in Runner.FindAll<PlayingCard>())
 		{
-			string what = CardName(card);
-			if (what != null && camera != null && OnScreen(camera.WorldToScreenPoint(card.transform.position), out Vector2 p))
+			if (CardName(card) != null && camera != null && OnScreen(camera.WorldToScreenPoint(card.transform.position), out Vector2 p))
 			{
-				sb.Append("card ").Append(what).Append(" at ").Append(Point(p)).Append('\n');
+				cards.Add(card);
 			}
+		}
+		// Top of the screen first, then left to right, so a hand reads in order.
+		cards.Sort((a, b) => a.transform.position.y != b.transform.position.y
+			? b.transform.position.y.CompareTo(a.transform.position.y)
+			: a.transform.position.x.CompareTo(b.transform.position.x));
+		foreach (PlayingCard card in cards)
+		{
+			sb.Append("card ").Append(CardName(card)).Append(CardState(card)).Append(" at ").Append(Point(VisiblePoint(card, cards, camera))).Append('\n');
 		}
 		foreach (LastCardButton button in Runner.FindAll<LastCardButton>())
 		{
@@ -112,7 +120,7 @@ public static class Commands
 		{
 			if (s.Kind == "renderer" && !Described(s.Object) && named.Add(s.Object.name + " " + Point(s.Point)))
 			{
-				sb.Append("object ").Append(s.Object.name).Append(" at ").Append(Point(s.Point)).Append('\n');
+				sb.Append("object ").Append(s.Object.name).Append(State(s.Object)).Append(" at ").Append(Point(s.Point)).Append('\n');
 			}
 		}
 		foreach (Shown s in shown)
@@ -157,6 +165,66 @@ public static class Commands
 			if (back.gameObject.active && back.renderer != null && back.renderer.enabled) return "back";
 		}
 		return null;
+	}
+
+	/// <summary>
+	/// A point of the card that no card nearer the camera covers (the strip of a hand card that
+	/// shows), at half its height; the centre when it is covered whole.
+	/// </summary>
+	static Vector2 VisiblePoint(PlayingCard card, List<PlayingCard> cards, Camera camera)
+	{
+		Rect rect = ScreenRect(card, camera);
+		float y = rect.y + rect.height * 0.5f;
+		float bestStart = 0f, bestLength = 0f, start = 0f, length = 0f;
+		for (float x = rect.x + 0.5f; x < rect.x + rect.width; x += 1f)
+		{
+			bool covered = cards.Exists(other => other != card
+				&& other.transform.position.z < card.transform.position.z
+				&& ScreenRect(other, camera).Contains(new Vector3(x, y, 0f)));
+			if (covered)
+			{
+				length = 0f;
+				continue;
+			}
+			if (length == 0f) start = x;
+			length += 1f;
+			if (length > bestLength)
+			{
+				bestStart = start;
+				bestLength = length;
+			}
+		}
+		return bestLength > 0f ? new Vector2(bestStart + (bestLength - 1f) * 0.5f, y) : new Vector2(rect.x + rect.width * 0.5f, y);
+	}
+
+	static Rect ScreenRect(PlayingCard card, Camera camera)
+	{
+		Vector3 min = camera.WorldToScreenPoint(card.renderer.bounds.min);
+		Vector3 max = camera.WorldToScreenPoint(card.renderer.bounds.max);
+		return new Rect(min.x, min.y, max.x - min.x, max.y - min.y);
+	}
+
+	/// <summary>What the card's colour and place show: greyed out when it can't be played, the top of the pile.</summary>
+	static string CardState(PlayingCard card)
+	{
+		string state = "";
+		if (card.renderer.enabled && card.renderer.material.color.r < 0.5f) state += " (greyed)";
+		if (card.m_CardPosition == Globals.CardPosition.Pile && card.IsTopmostCardInPosition()) state += " (top of pile)";
+		return state;
+	}
+
+	/// <summary>Lit or not for the blocks and symbols of a seat's frame; the suit a Joker chose.</summary>
+	static string State(GameObject go)
+	{
+		ProgressBlock block = go.GetComponent<ProgressBlock>();
+		RadSymbol symbol = go.GetComponent<RadSymbol>();
+		if (block != null) return block.IsDisabled ? " (off)" : " (lit)";
+		if (symbol != null) return symbol.IsDisabled ? " (off)" : " (lit)";
+		if (go.GetComponent<PlayingCardSuitOnly>() != null && Deck.GetTopPileCardIndex(out int top))
+		{
+			return " (" + Deck.mCards[top].m_suit + ")";
+		}
+		return "";
 	}
 
 	/// <summary>Parts of cards, of last-card buttons and of captioned buttons are told by those.</summary>
