@@ -97,7 +97,7 @@ public class LeaderBoardSignIn : MonoBehaviour
 		{
 			HidePanel();
 		}
-		else if (!string.IsNullOrEmpty(m_TextInputBox.Text))
+		else
 		{
 			string userName = m_TextInputBox.Text;
 

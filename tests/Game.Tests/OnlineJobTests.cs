@@ -1,0 +1,333 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using System.Xml;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+/// <summary>
+/// The online jobs of issue 5 (design §8: 1, 4, 11, 12 and 14) against the server stand-in, started
+/// in each test on a local port, driven through the host's typed commands as a user would.
+/// </summary>
+public class OnlineJobTests
+{
+	[Fact]
+	public async Task Job1_InstallIdAskedOnce_KeptAndSentWithLaterRequests()
+	{
+		await using var server = await Server.Start();
+		// The server has handed out ids 1 and 2 to other devices, so this one gets 3.
+		await server.Post("act=CreateInstallID");
+		await server.Post("act=CreateInstallID");
+		string prefs;
+		using (Session s = Launch(server))
+		{
+			prefs = s.PrefsPath;
+			Screen launch = Look(s);
+			Assert.Equal(1, Times(launch.Events, "act=CreateInstallID&"));
+			Assert.Contains("reply: 3", launch.Events);
+			Click(s, "Leaderboard");
+			Assert.Contains(Look(s).Events, e => e.Contains("act=GetLB&") && e.Contains("&installid=3&"));
+		}
+		using (Session s = Launch(server, prefs))
+		{
+			Click(s, "Leaderboard");
+			Screen again = Look(s);
+			Assert.Equal(0, Times(again.Events, "act=CreateInstallID&"));
+			Assert.Contains(again.Events, e => e.Contains("act=GetLB&") && e.Contains("&installid=3&"));
+		}
+	}
+
+	[Fact]
+	public async Task Job4_SignIn_EmptyNameOrServerStoppedRefused_KeptAfterRestart_SignOut()
+	{
+		await using var server = await Server.Start();
+		string prefs;
+		using (Session s = Launch(server))
+		{
+			prefs = s.PrefsPath;
+			Click(s, "Start Game");
+			Assert.Equal("Not signed in to Leaderboard", Look(s).Texts[0]);
+			Click(s, "Not signed in to Leaderboard");
+			Assert.Contains("Enter your Leaderboard user name", Look(s).Texts);
+
+			s.Do("key return");
+			s.Do("wait 0.2");
+			Screen empty = Look(s);
+			Assert.Contains("Could not reach the leaderboard server", empty.Texts);
+			Assert.Contains(empty.Events, e => e.Contains("act=RegisterMemberDevice&uname=&"));
+			Click(s, "OK");
+			Assert.DoesNotContain("Could not reach the leaderboard server", Look(s).Texts);
+
+			s.Do("type Zed");
+			s.Do("key return");
+			s.Do("wait 0.2");
+			Screen signedIn = Look(s);
+			Assert.Equal("Signed in as Zed", signedIn.Texts[0]);
+			Assert.Contains("New Profile", signedIn.Texts);
+			Assert.Contains("reply: <Member UserID=\"1\" UserName=\"Zed\" />", signedIn.Events);
+		}
+		using (Session s = Launch(server, prefs))
+		{
+			Click(s, "Start Game");
+			Assert.Equal("Signed in as Zed", Look(s).Texts[0]);
+			Click(s, "Signed in as Zed");
+			Assert.Equal(new[] { "Signed in as Zed", "Sign Out", "Back" }, Look(s).Texts);
+			Click(s, "Sign Out");
+			Assert.Equal("Not signed in to Leaderboard", Look(s).Texts[0]);
+
+			await server.Stop();
+			SignIn(s, "Zed");
+			Screen refused = Look(s);
+			Assert.Contains("Could not reach the leaderboard server", refused.Texts);
+			Assert.Contains(refused.Events, e => e.StartsWith("reply: (failed)"));
+			Click(s, "OK");
+			Click(s, "Cancel");
+			Assert.Equal("Not signed in to Leaderboard", Look(s).Texts[0]);
+		}
+	}
+
+	[Fact]
+	public async Task Job11_Leaderboard_ShowsTheServersRows_OrTheErrorWhenStopped_BackToMenu()
+	{
+		await using var server = await Server.Start();
+		await server.Post("act=RegisterMemberDevice&uname=Ann");
+		await server.Post("act=RegisterMemberDevice&uname=Bob");
+		await server.Post("act=US&uid=1&data=1|2|0|0|40|");
+		await server.Post("act=US&uid=2&data=3|3|0|0|120|");
+		using (Session s = Launch(server))
+		{
+			Click(s, "Leaderboard");
+			s.Do("wait 0.5");
+			Assert.Equal(new[] { "Leaderboard", "Rank", "1\\n2", "Name", "Bob\\nAnn", "Matches Won", "3\\n1", "Points", "120\\n40", "Back" }, Look(s).Texts);
+			Click(s, "Back");
+			Assert.Equal(Menu, Look(s).Texts);
+
+			await server.Stop();
+			Click(s, "Leaderboard");
+			s.Do("wait 0.5");
+			Screen stopped = Look(s);
+			Assert.Contains("Could not reach the leaderboard server", stopped.Texts);
+			Assert.DoesNotContain("Bob\\nAnn", stopped.Texts);
+			Click(s, "Back");
+			Screen menu = Look(s);
+			Assert.Equal("Splash", menu.Scene);
+			Assert.Equal(Menu, menu.Texts);
+		}
+	}
+
+	[Fact]
+	public async Task Job12_StatsUpload_KeptWhenServerStopped_SavedOnQuit_UploadedAfterNextMatch()
+	{
+		await using var server = await Server.Start();
+		string prefs;
+		using (Session s = Launch(server))
+		{
+			prefs = s.PrefsPath;
+			Click(s, "Start Game");
+			SignIn(s, "Una");
+			Click(s, "New Profile");
+			s.Do("type Al");
+			s.Do("key return");
+			await server.Stop();
+
+			BeginMatch(s);
+			Assert.Contains("text \"Saving Stats...\"", Bot.Play(s, look => look.Contains("\"New Match\""), 900));
+			s.Do("wait 3");
+			Screen failed = Look(s);
+			Assert.Contains(failed.Events, e => e.Contains("act=US&uid=1&"));
+			Assert.Contains(failed.Events, e => e.StartsWith("reply: (failed)"));
+			Assert.Equal(1, Stat(prefs, "MatchesPlayed"));
+
+			// A new match counts one more match played, which only a save on quit keeps.
+			Click(s, "New Match");
+			s.Do("wait 1");
+			s.Do("quit");
+			Assert.Equal(2, Stat(prefs, "MatchesPlayed"));
+		}
+
+		// The server is back with its member (the stand-in keeps no state across starts).
+		await server.Start();
+		await server.Post("act=RegisterMemberDevice&uname=Una");
+		using (Session s = Launch(server, prefs))
+		{
+			Click(s, "Start Game");
+			BeginMatch(s);
+			Assert.Contains("text \"Saving Stats...\"", Bot.Play(s, look => look.Contains("\"New Match\""), 900));
+			s.Do("wait 3");
+			Screen uploaded = Look(s);
+			string[] data = Regex.Match(uploaded.Events.Single(e => e.Contains("act=US&uid=1&")), "&data=([^&]*)").Groups[1].Value.Split('|');
+			Assert.Equal("3", data[1]);
+			Assert.Contains("reply: true", uploaded.Events);
+			Assert.Null(Stat(prefs, "MatchesPlayed"));
+
+			foreach (string caption in new[] { "Quit", "Back", "Back", "Leaderboard" })
+			{
+				Click(s, caption);
+			}
+			s.Do("wait 0.5");
+			Assert.Equal(new[] { "Leaderboard", "Rank", "1", "Name", "Una", "Matches Won", Whole(data[0]), "Points", Whole(data[4]), "Back" }, Look(s).Texts);
+		}
+	}
+
+	[Fact]
+	public async Task Job14_News_LogsTheRowsTheServerReturns()
+	{
+		// NewsScreen names this address itself; the game server setting does not apply to it.
+		await using var server = await Server.Start(49787);
+		using (var s = new Session(scene: "News", server: server.Url))
+		{
+			s.Do("wait 0.2");
+			Screen news = Look(s);
+			Assert.Equal("News", news.Scene);
+			Assert.Contains("request: GET http://localhost:49787/DaldaTec/DataRequest.aspx?act=GetXML&numRows=5", news.Events);
+			string reply = news.Events.Single(e => e.StartsWith("reply: <News>")).Substring("reply: ".Length);
+			Assert.EndsWith("</News>", reply);
+			Assert.Equal(5, Regex.Matches(reply, "<Row ").Count);
+			Assert.Contains(news.Events, e => Regex.Replace(e, @" \(x\d+\)$", "") == "log: " + reply);
+		}
+	}
+
+	// ------------------------------------------------------------------ helpers
+
+	static readonly string[] Menu = { "Start Game", "Leaderboard", "Help & Options", "Quit" };
+
+	/// <summary>The server stand-in on a local port; Stop and Start again give it a fresh state.</summary>
+	sealed class Server : IAsyncDisposable
+	{
+		static readonly HttpClient Client = new HttpClient();
+		WebApplication m_App;
+		public int Port;
+		public string Url => "http://localhost:" + Port;
+
+		public static async Task<Server> Start(int port = 0)
+		{
+			var server = new Server { Port = port > 0 ? port : FreePort() };
+			await server.Start();
+			return server;
+		}
+
+		public async Task Start()
+		{
+			m_App = GameServerApp.Build(Port);
+			await m_App.StartAsync();
+		}
+
+		public async Task Stop()
+		{
+			if (m_App != null)
+			{
+				await m_App.StopAsync();
+				await m_App.DisposeAsync();
+				m_App = null;
+			}
+		}
+
+		public ValueTask DisposeAsync() => new ValueTask(Stop());
+
+		/// <summary>A request made by someone else (another device), to give the server some state.</summary>
+		public async Task Post(string form)
+		{
+			var fields = form.Split('&').Select(f => f.Split('=', 2)).Select(p => new KeyValuePair<string, string>(p[0], p[1]));
+			using HttpResponseMessage reply = await Client.PostAsync(Url + "/DataRequest.aspx", new FormUrlEncodedContent(fields));
+			reply.EnsureSuccessStatusCode();
+		}
+
+		static int FreePort()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+	}
+
+	sealed class Screen
+	{
+		public string Scene;
+		public readonly List<string> Texts = new List<string>(), Events = new List<string>();
+	}
+
+	/// <summary>The `look` output: the scene, the texts in order, what happened (with any "(xN)" counts).</summary>
+	static Screen Look(Session s)
+	{
+		var screen = new Screen();
+		bool happened = false;
+		foreach (string line in s.Do("look").Split('\n'))
+		{
+			if (happened) screen.Events.Add(line.Trim());
+			else if (line.StartsWith("scene ")) screen.Scene = line.Split(' ')[1];
+			else if (line.StartsWith("text \"")) screen.Texts.Add(line.Substring(6, line.LastIndexOf("\" at ") - 6));
+			else if (line == "happened:") happened = true;
+		}
+		return screen;
+	}
+
+	/// <summary>How many times lines containing part happened, counting repeats.</summary>
+	static int Times(List<string> events, string part)
+	{
+		return events.Where(e => e.Contains(part)).Sum(e =>
+		{
+			Match count = Regex.Match(e, @" \(x(\d+)\)$");
+			return count.Success ? int.Parse(count.Groups[1].Value) : 1;
+		});
+	}
+
+	/// <summary>A start of the program against the server that has waited out the logo (seed 1: the
+	/// bot finishes a Classic match on Easy in about 330 game seconds).</summary>
+	static Session Launch(Server server, string prefs = null)
+	{
+		var s = new Session(seed: 1, prefsPath: prefs, server: server.Url);
+		s.Do("wait 4");
+		return s;
+	}
+
+	static void Click(Session s, string caption)
+	{
+		Assert.StartsWith("clicked", s.Do("click " + caption));
+	}
+
+	/// <summary>On the Profiles screen, signed out: the sign-in panel, the name, OK.</summary>
+	static void SignIn(Session s, string name)
+	{
+		Click(s, "Not signed in to Leaderboard");
+		s.Do("type " + name);
+		s.Do("key return");
+		s.Do("wait 0.2");
+	}
+
+	/// <summary>On the Profiles screen: profile Al, Classic, Easy, Begin Match.</summary>
+	static void BeginMatch(Session s)
+	{
+		foreach (string caption in new[] { "Al", "Classic", "Easy", "Begin Match" })
+		{
+			Click(s, caption);
+		}
+	}
+
+	/// <summary>A value of the leaderboard stats kept in the preferences file, or null when none are kept.</summary>
+	static int? Stat(string prefs, string name)
+	{
+		using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(prefs));
+		if (!doc.RootElement.GetProperty("strings").TryGetProperty("LeaderBoardStats", out JsonElement stats))
+		{
+			return null;
+		}
+		var xml = new XmlDocument();
+		xml.LoadXml(stats.GetString());
+		return int.Parse(xml.DocumentElement.SelectSingleNode(name).InnerText, CultureInfo.InvariantCulture);
+	}
+
+	static string Whole(string value)
+	{
+		return ((int)float.Parse(value, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
+	}
+}
