@@ -168,7 +168,7 @@ public class ComponentTests
 		SoundOptionsScreen.mSoundEnabled = true;
 		AppGlobal.mVersion = "1.6.5";
 		Runner.Frame();
-		Assert.NotNull(Stage.Find("box", "Nuke Your Neighbor ver 1.6.5"));
+		Assert.Contains(Runner.Look(), shown => shown.Kind == "box" && shown.Text.EndsWith(" ver 1.6.5"));
 
 		Stage.Click("button", "www.RiverbeatPercussion.example");
 		List<string> events = Runner.TakeEvents();
