@@ -105,7 +105,7 @@ public class MatchJobTests
 			Assert.Equal(points.OrderBy(int.Parse), points);
 			Assert.Equal(@"Cards Drawn\nFastest Last Card", Text(summary, 112, 302).Name);
 			Assert.All(Row(summary, 302), v => Assert.Matches(@"^(-|\d+)\\n(-|\d+\.\d\ds)$", v));
-			Click(s, "Continue");
+			s.Click("Continue");
 			WaitFor(s, l => Has(l, "ROUND 2"));
 
 			// Someone's third round win ends the match: the match summary with rounds won and all stats.
@@ -123,7 +123,7 @@ public class MatchJobTests
 			Assert.Contains(looks, l => l.Contains("sound: award"));
 
 			// New Match starts over: frames back at 0, high carding and the deal again.
-			Click(s, "New Match");
+			s.Click("New Match");
 			List<string> again = Opening(s);
 			Assert.All(Names.Keys, seat => Assert.Equal("0", FramePoints(again.Last(), seat)));
 			Assert.DoesNotContain(again, l => Regex.IsMatch(l, "Round Won \\d \\(lit\\)"));
@@ -136,11 +136,11 @@ public class MatchJobTests
 			s.Do("wait 3");
 			Dictionary<string, string[]> second = MatchSummary(s.Do("look"));
 			rounds += looks.Select(l => Regex.Match(l, "text \"ROUND (\\d)\"")).Where(m => m.Success).Max(m => int.Parse(m.Groups[1].Value));
-			Click(s, "Quit");
+			s.Click("Quit");
 			string options = s.Do("look");
 			Assert.StartsWith("scene ProfileOptions", options);
 			Assert.True(Has(options, "Alice - Classic - Normal"), options);
-			Click(s, "View Record");
+			s.Click("View Record");
 			string record = s.Do("look");
 			Func<int, int> alice = row => new[] { first, second }.Sum(m => m["Alice"][row] == "" || m["Alice"][row] == "-" ? 0 : int.Parse(m["Alice"][row]));
 			Assert.Equal(new[] { "2", new[] { first, second }.Count(m => m["Alice"][0] == "3").ToString() }, RecordRow(record, "Matches").Take(2));
@@ -203,12 +203,12 @@ public class MatchJobTests
 			string turn = Bot.Play(s, MyTurn);
 			Bot.Item card = Playable(turn), pile = Pile(turn);
 			s.Do($"drag {card.At} {Math.Clamp(card.X, pile.X - 45, pile.X + 45)} {pile.Y}");
-			Click(s, "Pause");
+			s.Click("Pause");
 			string paused = s.Do("look");
 			Assert.True(Has(paused, "Resume") && Has(paused, "Quit"), paused);
 			s.Do("wait 3");
 			Assert.Equal(Lines(paused, "card "), Lines(s.Do("look"), "card "));
-			Click(s, "Resume");
+			s.Click("Resume");
 			s.Do("wait 1");
 			string resumed = s.Do("look");
 			Assert.False(Has(resumed, "Resume"), resumed);
@@ -217,10 +217,10 @@ public class MatchJobTests
 			Bot.Play(s, l => Pile(l)?.Name != Pile(resumed).Name, 30);
 
 			// Quit from the pause menu, then a second match opens and deals as the first did.
-			Click(s, "Pause");
-			Click(s, "Quit");
+			s.Click("Pause");
+			s.Click("Quit");
 			Assert.StartsWith("scene ProfileOptions", s.Do("look"));
-			Click(s, "Begin Match");
+			s.Click("Begin Match");
 			List<string> secondOpening = Opening(s);
 			Assert.Equal(Steps(firstOpening), Steps(secondOpening));
 			Assert.All(Names.Keys, seat => Assert.Equal(5, Hand(secondOpening.Last(), seat).Count));
@@ -242,7 +242,7 @@ public class MatchJobTests
 			Assert.True(Bot.Time(looks[ad]) - Bot.Time(looks[closing]) < 3);
 			Assert.Single(looks, l => l.Contains("log: ad shown"));
 
-			Click(s, "Continue");
+			s.Click("Continue");
 			List<string> next = Opening(s);
 			Assert.Contains(next, l => Has(l, "ROUND 2"));
 			Assert.Contains(next, l => l.Contains("sound: doors"));
@@ -265,21 +265,17 @@ public class MatchJobTests
 	{
 		var s = new Session(seed: seed);
 		s.Do("wait 4");
-		Click(s, "Start Game");
-		Click(s, "New Profile");
+		s.Click("Start Game");
+		s.Click("New Profile");
 		s.Do("type Alice");
 		s.Do("key return");
 		foreach (string caption in new[] { "Alice", gameType, "Normal", "Begin Match" })
 		{
-			Click(s, caption);
+			s.Click(caption);
 		}
 		return s;
 	}
 
-	static void Click(Session s, string caption)
-	{
-		Assert.StartsWith("clicked", s.Do("click " + caption));
-	}
 
 	/// <summary>Looks every half second until done(look); all the looks, the last one done.</summary>
 	static List<string> WaitFor(Session s, Func<string, bool> done, float seconds = 60)

@@ -30,17 +30,17 @@ public class OnlineJobTests
 		using (Session s = Launch(server))
 		{
 			prefs = s.PrefsPath;
-			Screen launch = Look(s);
-			Assert.Equal(1, Times(launch.Events, "act=CreateInstallID&"));
+			Seen launch = s.Look();
+			Assert.Equal(1, launch.Times("act=CreateInstallID&"));
 			Assert.Contains("reply: 3", launch.Events);
-			Click(s, "Leaderboard");
-			Assert.Contains(Look(s).Events, e => e.Contains("act=GetLB&") && e.Contains("&installid=3&"));
+			s.Click("Leaderboard");
+			Assert.Contains(s.Look().Events, e => e.Contains("act=GetLB&") && e.Contains("&installid=3&"));
 		}
 		using (Session s = Launch(server, prefs))
 		{
-			Click(s, "Leaderboard");
-			Screen again = Look(s);
-			Assert.Equal(0, Times(again.Events, "act=CreateInstallID&"));
+			s.Click("Leaderboard");
+			Seen again = s.Look();
+			Assert.Equal(0, again.Times("act=CreateInstallID&"));
 			Assert.Contains(again.Events, e => e.Contains("act=GetLB&") && e.Contains("&installid=3&"));
 		}
 	}
@@ -53,44 +53,44 @@ public class OnlineJobTests
 		using (Session s = Launch(server))
 		{
 			prefs = s.PrefsPath;
-			Click(s, "Start Game");
-			Assert.Equal("Not signed in to Leaderboard", Look(s).Texts[0]);
-			Click(s, "Not signed in to Leaderboard");
-			Assert.Contains("Enter your Leaderboard user name", Look(s).Texts);
+			s.Click("Start Game");
+			Assert.Equal("Not signed in to Leaderboard", s.Look().Texts[0]);
+			s.Click("Not signed in to Leaderboard");
+			Assert.Contains("Enter your Leaderboard user name", s.Look().Texts);
 
 			s.Do("key return");
 			s.Do("wait 0.2");
-			Screen empty = Look(s);
+			Seen empty = s.Look();
 			Assert.Contains("Could not reach the leaderboard server", empty.Texts);
 			Assert.Contains(empty.Events, e => e.Contains("act=RegisterMemberDevice&uname=&"));
-			Click(s, "OK");
-			Assert.DoesNotContain("Could not reach the leaderboard server", Look(s).Texts);
+			s.Click("OK");
+			Assert.DoesNotContain("Could not reach the leaderboard server", s.Look().Texts);
 
 			s.Do("type Zed");
 			s.Do("key return");
 			s.Do("wait 0.2");
-			Screen signedIn = Look(s);
+			Seen signedIn = s.Look();
 			Assert.Equal("Signed in as Zed", signedIn.Texts[0]);
 			Assert.Contains("New Profile", signedIn.Texts);
 			Assert.Contains("reply: <Member UserID=\"1\" UserName=\"Zed\" />", signedIn.Events);
 		}
 		using (Session s = Launch(server, prefs))
 		{
-			Click(s, "Start Game");
-			Assert.Equal("Signed in as Zed", Look(s).Texts[0]);
-			Click(s, "Signed in as Zed");
-			Assert.Equal(new[] { "Signed in as Zed", "Sign Out", "Back" }, Look(s).Texts);
-			Click(s, "Sign Out");
-			Assert.Equal("Not signed in to Leaderboard", Look(s).Texts[0]);
+			s.Click("Start Game");
+			Assert.Equal("Signed in as Zed", s.Look().Texts[0]);
+			s.Click("Signed in as Zed");
+			Assert.Equal(new[] { "Signed in as Zed", "Sign Out", "Back" }, s.Look().Texts);
+			s.Click("Sign Out");
+			Assert.Equal("Not signed in to Leaderboard", s.Look().Texts[0]);
 
 			await server.Stop();
 			SignIn(s, "Zed");
-			Screen refused = Look(s);
+			Seen refused = s.Look();
 			Assert.Contains("Could not reach the leaderboard server", refused.Texts);
 			Assert.Contains(refused.Events, e => e.StartsWith("reply: (failed)"));
-			Click(s, "OK");
-			Click(s, "Cancel");
-			Assert.Equal("Not signed in to Leaderboard", Look(s).Texts[0]);
+			s.Click("OK");
+			s.Click("Cancel");
+			Assert.Equal("Not signed in to Leaderboard", s.Look().Texts[0]);
 		}
 	}
 
@@ -104,20 +104,20 @@ public class OnlineJobTests
 		await server.Post("act=US&uid=2&data=3|3|0|0|120|");
 		using (Session s = Launch(server))
 		{
-			Click(s, "Leaderboard");
+			s.Click("Leaderboard");
 			s.Do("wait 0.5");
-			Assert.Equal(new[] { "Leaderboard", "Rank", "1\\n2", "Name", "Bob\\nAnn", "Matches Won", "3\\n1", "Points", "120\\n40", "Back" }, Look(s).Texts);
-			Click(s, "Back");
-			Assert.Equal(Menu, Look(s).Texts);
+			Assert.Equal(new[] { "Leaderboard", "Rank", "1\\n2", "Name", "Bob\\nAnn", "Matches Won", "3\\n1", "Points", "120\\n40", "Back" }, s.Look().Texts);
+			s.Click("Back");
+			Assert.Equal(Menu, s.Look().Texts);
 
 			await server.Stop();
-			Click(s, "Leaderboard");
+			s.Click("Leaderboard");
 			s.Do("wait 0.5");
-			Screen stopped = Look(s);
+			Seen stopped = s.Look();
 			Assert.Contains("Could not reach the leaderboard server", stopped.Texts);
 			Assert.DoesNotContain("Bob\\nAnn", stopped.Texts);
-			Click(s, "Back");
-			Screen menu = Look(s);
+			s.Click("Back");
+			Seen menu = s.Look();
 			Assert.Equal("Splash", menu.Scene);
 			Assert.Equal(Menu, menu.Texts);
 		}
@@ -131,9 +131,9 @@ public class OnlineJobTests
 		using (Session s = Launch(server))
 		{
 			prefs = s.PrefsPath;
-			Click(s, "Start Game");
+			s.Click("Start Game");
 			SignIn(s, "Una");
-			Click(s, "New Profile");
+			s.Click("New Profile");
 			s.Do("type Al");
 			s.Do("key return");
 			await server.Stop();
@@ -141,13 +141,13 @@ public class OnlineJobTests
 			BeginMatch(s);
 			Assert.Contains("text \"Saving Stats...\"", Bot.Play(s, look => look.Contains("\"New Match\""), 900));
 			s.Do("wait 3");
-			Screen failed = Look(s);
+			Seen failed = s.Look();
 			Assert.Contains(failed.Events, e => e.Contains("act=US&uid=1&"));
 			Assert.Contains(failed.Events, e => e.StartsWith("reply: (failed)"));
 			Assert.Equal(1, Stat(prefs, "MatchesPlayed"));
 
 			// A new match counts one more match played, which only a save on quit keeps.
-			Click(s, "New Match");
+			s.Click("New Match");
 			s.Do("wait 1");
 			s.Do("quit");
 			Assert.Equal(2, Stat(prefs, "MatchesPlayed"));
@@ -158,11 +158,11 @@ public class OnlineJobTests
 		await server.Post("act=RegisterMemberDevice&uname=Una");
 		using (Session s = Launch(server, prefs))
 		{
-			Click(s, "Start Game");
+			s.Click("Start Game");
 			BeginMatch(s);
 			Assert.Contains("text \"Saving Stats...\"", Bot.Play(s, look => look.Contains("\"New Match\""), 900));
 			s.Do("wait 3");
-			Screen uploaded = Look(s);
+			Seen uploaded = s.Look();
 			string[] data = Regex.Match(uploaded.Events.Single(e => e.Contains("act=US&uid=1&")), "&data=([^&]*)").Groups[1].Value.Split('|');
 			Assert.Equal("3", data[1]);
 			Assert.Contains("reply: true", uploaded.Events);
@@ -170,10 +170,10 @@ public class OnlineJobTests
 
 			foreach (string caption in new[] { "Quit", "Back", "Back", "Leaderboard" })
 			{
-				Click(s, caption);
+				s.Click(caption);
 			}
 			s.Do("wait 0.5");
-			Assert.Equal(new[] { "Leaderboard", "Rank", "1", "Name", "Una", "Matches Won", Whole(data[0]), "Points", Whole(data[4]), "Back" }, Look(s).Texts);
+			Assert.Equal(new[] { "Leaderboard", "Rank", "1", "Name", "Una", "Matches Won", Whole(data[0]), "Points", Whole(data[4]), "Back" }, s.Look().Texts);
 		}
 	}
 
@@ -185,13 +185,13 @@ public class OnlineJobTests
 		using (var s = new Session(scene: "News", server: server.Url))
 		{
 			s.Do("wait 0.2");
-			Screen news = Look(s);
+			Seen news = s.Look();
 			Assert.Equal("News", news.Scene);
 			Assert.Contains("request: GET http://localhost:49787/DaldaTec/DataRequest.aspx?act=GetXML&numRows=5", news.Events);
 			string reply = news.Events.Single(e => e.StartsWith("reply: <News>")).Substring("reply: ".Length);
 			Assert.EndsWith("</News>", reply);
 			Assert.Equal(5, Regex.Matches(reply, "<Row ").Count);
-			Assert.Contains(news.Events, e => Regex.Replace(e, @" \(x\d+\)$", "") == "log: " + reply);
+			Assert.Contains("log: " + reply, news.Events);
 		}
 	}
 
@@ -250,36 +250,8 @@ public class OnlineJobTests
 		}
 	}
 
-	sealed class Screen
-	{
-		public string Scene;
-		public readonly List<string> Texts = new List<string>(), Events = new List<string>();
-	}
 
-	/// <summary>The `look` output: the scene, the texts in order, what happened (with any "(xN)" counts).</summary>
-	static Screen Look(Session s)
-	{
-		var screen = new Screen();
-		bool happened = false;
-		foreach (string line in s.Do("look").Split('\n'))
-		{
-			if (happened) screen.Events.Add(line.Trim());
-			else if (line.StartsWith("scene ")) screen.Scene = line.Split(' ')[1];
-			else if (line.StartsWith("text \"")) screen.Texts.Add(line.Substring(6, line.LastIndexOf("\" at ") - 6));
-			else if (line == "happened:") happened = true;
-		}
-		return screen;
-	}
 
-	/// <summary>How many times lines containing part happened, counting repeats.</summary>
-	static int Times(List<string> events, string part)
-	{
-		return events.Where(e => e.Contains(part)).Sum(e =>
-		{
-			Match count = Regex.Match(e, @" \(x(\d+)\)$");
-			return count.Success ? int.Parse(count.Groups[1].Value) : 1;
-		});
-	}
 
 	/// <summary>A start of the program against the server that has waited out the logo (seed 1: the
 	/// bot finishes a Classic match on Easy in about 330 game seconds).</summary>
@@ -290,15 +262,11 @@ public class OnlineJobTests
 		return s;
 	}
 
-	static void Click(Session s, string caption)
-	{
-		Assert.StartsWith("clicked", s.Do("click " + caption));
-	}
 
 	/// <summary>On the Profiles screen, signed out: the sign-in panel, the name, OK.</summary>
 	static void SignIn(Session s, string name)
 	{
-		Click(s, "Not signed in to Leaderboard");
+		s.Click("Not signed in to Leaderboard");
 		s.Do("type " + name);
 		s.Do("key return");
 		s.Do("wait 0.2");
@@ -309,7 +277,7 @@ public class OnlineJobTests
 	{
 		foreach (string caption in new[] { "Al", "Classic", "Easy", "Begin Match" })
 		{
-			Click(s, caption);
+			s.Click(caption);
 		}
 	}
 

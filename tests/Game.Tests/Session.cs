@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Reflection;
 using System.Runtime.Loader;
 
@@ -37,6 +39,33 @@ sealed class Session : IDisposable
 		return (string)m_Execute.Invoke(null, new object[] { command });
 	}
 
+	/// <summary>`look`, read: the scene, the texts and objects in order, what happened.</summary>
+	public Seen Look()
+	{
+		var screen = new Seen();
+		bool happened = false;
+		foreach (string line in Do("look").Split('\n'))
+		{
+			if (happened)
+			{
+				Match count = Regex.Match(line.Trim(), @"^(.*) \(x(\d+)\)$");
+				screen.Events.Add(count.Success ? count.Groups[1].Value : line.Trim());
+				screen.Counts.Add(count.Success ? int.Parse(count.Groups[2].Value) : 1);
+			}
+			else if (line.StartsWith("scene ")) screen.Scene = line.Split(' ')[1];
+			else if (line.StartsWith("text \"")) screen.Texts.Add(line.Substring(6, line.LastIndexOf("\" at ") - 6));
+			else if (line.StartsWith("object ")) screen.Objects.Add(line.Substring(7));
+			else if (line == "happened:") happened = true;
+		}
+		return screen;
+	}
+
+	/// <summary>A click on the text or button that reads caption; there must be one.</summary>
+	public void Click(string caption)
+	{
+		Xunit.Assert.StartsWith("clicked", Do("click " + caption));
+	}
+
 	public void Dispose()
 	{
 		m_Context.Unload();
@@ -54,5 +83,24 @@ sealed class Session : IDisposable
 			}
 			return LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
 		}
+	}
+}
+
+/// <summary>What one `look` shows; each event once, with how many times it happened.</summary>
+sealed class Seen
+{
+	public string Scene;
+	public readonly List<string> Texts = new List<string>(), Objects = new List<string>(), Events = new List<string>();
+	public readonly List<int> Counts = new List<int>();
+
+	/// <summary>How many times events containing part happened.</summary>
+	public int Times(string part)
+	{
+		int times = 0;
+		for (int i = 0; i < Events.Count; i++)
+		{
+			if (Events[i].Contains(part)) times += Counts[i];
+		}
+		return times;
 	}
 }

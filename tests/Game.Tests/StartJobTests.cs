@@ -15,16 +15,16 @@ public class StartJobTests
 	{
 		using (var s = new Session())
 		{
-			Screen logo = Look(s);
+			Seen logo = s.Look();
 			Assert.Equal("Logo", logo.Scene);
 			Assert.Contains(logo.Objects, o => o.StartsWith("Logo at "));
 			Assert.Contains("play: menu on Music", logo.Events);
 
 			s.Do("wait 2.5");
-			Assert.Equal("Logo", Look(s).Scene);
+			Assert.Equal("Logo", s.Look().Scene);
 
 			s.Do("wait 1.5");
-			Screen menu = Look(s);
+			Seen menu = s.Look();
 			Assert.Equal("Splash", menu.Scene);
 			Assert.Equal(new[] { "Start Game", "Leaderboard", "Help & Options", "Quit" }, menu.Texts);
 			Assert.Contains("load: Splash", menu.Events);
@@ -39,16 +39,16 @@ public class StartJobTests
 		{
 			using (Session s = Launch())
 			{
-				Click(s, button);
-				Screen screen = Look(s);
+				s.Click(button);
+				Seen screen = s.Look();
 				Assert.Equal(scene, screen.Scene);
 				Assert.Contains(shown, screen.Texts);
 			}
 		}
 		using (Session s = Launch())
 		{
-			Click(s, "Quit");
-			Assert.Contains("quit", Look(s).Events);
+			s.Click("Quit");
+			Assert.Contains("quit", s.Look().Events);
 		}
 	}
 
@@ -59,16 +59,16 @@ public class StartJobTests
 		using (Session s = Launch())
 		{
 			prefs = s.PrefsPath;
-			Click(s, "Start Game");
-			Screen empty = Look(s);
+			s.Click("Start Game");
+			Seen empty = s.Look();
 			Assert.Equal(new[] { "Not signed in to Leaderboard", "New Profile", "New Profile", "New Profile", "Back" }, empty.Texts);
 			Assert.DoesNotContain(empty.Objects, o => o.StartsWith("Delete"));
 
 			MakeProfile(s, "Alice");
-			Click(s, "New Profile");
+			s.Click("New Profile");
 			s.Do("type Carol");
-			Click(s, "OK");
-			Screen two = Look(s);
+			s.Click("OK");
+			Seen two = s.Look();
 			Assert.Equal(new[] { "Alice", "Carol", "New Profile", "Back" }, two.Texts.Skip(1));
 			Assert.Contains(two.Objects, o => o.StartsWith("Delete 1 at "));
 			Assert.Contains(two.Objects, o => o.StartsWith("Delete 2 at "));
@@ -83,33 +83,33 @@ public class StartJobTests
 			foreach (var (name, message) in refused)
 			{
 				MakeProfile(s, name);
-				Assert.Contains(message, Look(s).Texts);
-				Click(s, "Cancel");
+				Assert.Contains(message, s.Look().Texts);
+				s.Click("Cancel");
 			}
-			Click(s, "New Profile");
+			s.Click("New Profile");
 			s.Do("type Bob");
-			Click(s, "Cancel");
-			Assert.Equal(new[] { "Alice", "Carol", "New Profile", "Back" }, Look(s).Texts.Skip(1));
+			s.Click("Cancel");
+			Assert.Equal(new[] { "Alice", "Carol", "New Profile", "Back" }, s.Look().Texts.Skip(1));
 		}
 
 		using (Session s = Launch(prefs))
 		{
-			Click(s, "Start Game");
-			Assert.Equal(new[] { "Alice", "Carol", "New Profile", "Back" }, Look(s).Texts.Skip(1));
+			s.Click("Start Game");
+			Assert.Equal(new[] { "Alice", "Carol", "New Profile", "Back" }, s.Look().Texts.Skip(1));
 
 			ClickObject(s, "Delete 1");
-			Assert.Equal(new[] { "Yes", "No", "Delete this profile?" }, Look(s).Texts.Skip(1));
-			Click(s, "No");
-			Assert.Equal(new[] { "Alice", "Carol", "New Profile", "Back" }, Look(s).Texts.Skip(1));
+			Assert.Equal(new[] { "Yes", "No", "Delete this profile?" }, s.Look().Texts.Skip(1));
+			s.Click("No");
+			Assert.Equal(new[] { "Alice", "Carol", "New Profile", "Back" }, s.Look().Texts.Skip(1));
 			ClickObject(s, "Delete 1");
-			Click(s, "Yes");
-			Assert.Equal(new[] { "Carol", "New Profile", "New Profile", "Back" }, Look(s).Texts.Skip(1));
+			s.Click("Yes");
+			Assert.Equal(new[] { "Carol", "New Profile", "New Profile", "Back" }, s.Look().Texts.Skip(1));
 
-			Click(s, "Back");
-			Assert.Equal("Splash", Look(s).Scene);
-			Click(s, "Start Game");
-			Click(s, "Carol");
-			Screen gameType = Look(s);
+			s.Click("Back");
+			Assert.Equal("Splash", s.Look().Scene);
+			s.Click("Start Game");
+			s.Click("Carol");
+			Seen gameType = s.Look();
 			Assert.Equal("GameType", gameType.Scene);
 			Assert.Equal(new[] { "Game Type", "Classic", "Elimination", "Back" }, gameType.Texts);
 		}
@@ -120,38 +120,38 @@ public class StartJobTests
 	{
 		using (Session s = Launch())
 		{
-			Click(s, "Start Game");
+			s.Click("Start Game");
 			MakeProfile(s, "Alice");
-			Click(s, "Alice");
-			Click(s, "Back");
-			Assert.Equal("Profiles", Look(s).Scene);
-			Click(s, "Alice");
-			Click(s, "Classic");
-			Screen difficulty = Look(s);
+			s.Click("Alice");
+			s.Click("Back");
+			Assert.Equal("Profiles", s.Look().Scene);
+			s.Click("Alice");
+			s.Click("Classic");
+			Seen difficulty = s.Look();
 			Assert.Equal("Difficulty", difficulty.Scene);
 			Assert.Equal(new[] { "Difficulty", "Easy", "Normal", "Hard", "Back" }, difficulty.Texts);
-			Click(s, "Back");
-			Assert.Equal("GameType", Look(s).Scene);
+			s.Click("Back");
+			Assert.Equal("GameType", s.Look().Scene);
 
-			Click(s, "Classic");
-			Click(s, "Hard");
-			Screen options = Look(s);
+			s.Click("Classic");
+			s.Click("Hard");
+			Seen options = s.Look();
 			Assert.Equal("ProfileOptions", options.Scene);
 			Assert.Equal(new[] { "Alice - Classic - Hard", "Begin Match", "View Record", "Change Difficulty", "Back" }, options.Texts);
 
-			Click(s, "Back");
-			Assert.Equal("Profiles", Look(s).Scene);
-			Click(s, "Alice");
-			Click(s, "Elimination");
-			Click(s, "Easy");
-			Assert.Equal("Alice - Elimination - Easy", Look(s).Texts[0]);
-			Click(s, "Change Difficulty");
-			Assert.Equal("Difficulty", Look(s).Scene);
-			Click(s, "Normal");
-			Assert.Equal("Alice - Elimination - Normal", Look(s).Texts[0]);
+			s.Click("Back");
+			Assert.Equal("Profiles", s.Look().Scene);
+			s.Click("Alice");
+			s.Click("Elimination");
+			s.Click("Easy");
+			Assert.Equal("Alice - Elimination - Easy", s.Look().Texts[0]);
+			s.Click("Change Difficulty");
+			Assert.Equal("Difficulty", s.Look().Scene);
+			s.Click("Normal");
+			Assert.Equal("Alice - Elimination - Normal", s.Look().Texts[0]);
 
-			Click(s, "Begin Match");
-			Screen match = Look(s);
+			s.Click("Begin Match");
+			Seen match = s.Look();
 			Assert.Equal("GamePlay", match.Scene);
 			Assert.Contains("load: GamePlay", match.Events);
 		}
@@ -162,13 +162,13 @@ public class StartJobTests
 	{
 		using (Session s = Launch())
 		{
-			Click(s, "Start Game");
+			s.Click("Start Game");
 			MakeProfile(s, "Alice");
-			Click(s, "Alice");
-			Click(s, "Classic");
-			Click(s, "Hard");
-			Click(s, "View Record");
-			Screen record = Look(s);
+			s.Click("Alice");
+			s.Click("Classic");
+			s.Click("Hard");
+			s.Click("View Record");
+			Seen record = s.Look();
 			Assert.Equal("PlayerRecords", record.Scene);
 			Assert.Equal("Hard - Player Record: Alice", record.Texts[0]);
 			Assert.Equal(14, record.Texts.Count(t => t == "0"));
@@ -176,30 +176,30 @@ public class StartJobTests
 			Assert.Contains("0.00", record.Texts);
 			Assert.DoesNotContain(record.Texts, t => Regex.IsMatch(t, "^[1-9]"));
 
-			Click(s, "Awards");
-			Screen first = Look(s);
+			s.Click("Awards");
+			Seen first = s.Look();
 			Assert.Equal("PlayerAwards", first.Scene);
 			Assert.Equal(new[] { "Classic - Hard - Awards: Alice   ( 0 of 15 )", "1", "Drawless Round", "Win a round without drawing a single card ", "Records", "Next" }, first.Texts);
-			Click(s, "Next");
-			Screen second = Look(s);
+			s.Click("Next");
+			Seen second = s.Look();
 			Assert.Equal(new[] { "2", "Drawless Match" }, second.Texts.Skip(1).Take(2));
 			Assert.Contains("Last", second.Texts);
-			Click(s, "Last");
-			Assert.Equal(first.Texts, Look(s).Texts);
+			s.Click("Last");
+			Assert.Equal(first.Texts, s.Look().Texts);
 
 			for (int i = 0; i < 14; i++)
 			{
-				Click(s, "Next");
+				s.Click("Next");
 			}
-			Screen last = Look(s);
+			Seen last = s.Look();
 			Assert.Equal(new[] { "15", "Two Impossible" }, last.Texts.Skip(1).Take(2));
 			Assert.Contains("Last", last.Texts);
 			Assert.DoesNotContain("Next", last.Texts);
 
-			Click(s, "Records");
-			Assert.Equal("PlayerRecords", Look(s).Scene);
-			Click(s, "Back");
-			Assert.Equal("ProfileOptions", Look(s).Scene);
+			s.Click("Records");
+			Assert.Equal("PlayerRecords", s.Look().Scene);
+			s.Click("Back");
+			Assert.Equal("ProfileOptions", s.Look().Scene);
 		}
 	}
 
@@ -210,66 +210,66 @@ public class StartJobTests
 		using (Session s = Launch())
 		{
 			prefs = s.PrefsPath;
-			Click(s, "Help & Options");
-			Assert.Equal(new[] { "Help & Options", "How To Play", "Credits", "Audio", "Back" }, Look(s).Texts);
+			s.Click("Help & Options");
+			Assert.Equal(new[] { "Help & Options", "How To Play", "Credits", "Audio", "Back" }, s.Look().Texts);
 
-			Click(s, "How To Play");
-			Screen page1 = Look(s);
+			s.Click("How To Play");
+			Seen page1 = s.Look();
 			Assert.Equal("Help", page1.Scene);
 			Assert.Contains("1 / 19", page1.Texts);
 			Assert.Contains("High Carding For Dealer", page1.Texts);
 			Assert.Contains(page1.Texts, t => t.StartsWith("Before the first round of every match the Dealer"));
-			Click(s, "Next");
-			Screen page2 = Look(s);
+			s.Click("Next");
+			Seen page2 = s.Look();
 			Assert.Contains("2 / 19", page2.Texts);
 			Assert.Contains("High Carding (Continued)", page2.Texts);
 			Assert.Contains(page2.Texts, t => t.StartsWith("On all subsequent rounds in a match"));
-			Click(s, "Previous");
-			Assert.Equal(page1.Texts, Look(s).Texts);
-			Click(s, "Back");
-			Assert.Equal("GameOptions", Look(s).Scene);
+			s.Click("Previous");
+			Assert.Equal(page1.Texts, s.Look().Texts);
+			s.Click("Back");
+			Assert.Equal("GameOptions", s.Look().Scene);
 
-			Click(s, "Credits");
-			Screen credits = Look(s);
+			s.Click("Credits");
+			Seen credits = s.Look();
 			Assert.Equal("Credits", credits.Scene);
 			Assert.Contains("ver. " + AppGlobal.mVersion, credits.Texts);
 			Assert.Contains("Copyright © 2008-" + DateTime.Now.Year + " Northwind Pixel Studio,  All rights reserved.", credits.Texts);
-			Click(s, "Game: Northwind Pixel Studio");
-			Click(s, "Music: Riverbeat Percussion");
-			List<string> opened = Look(s).Events.Where(e => e.StartsWith("url: ")).ToList();
+			s.Click("Game: Northwind Pixel Studio");
+			s.Click("Music: Riverbeat Percussion");
+			List<string> opened = s.Look().Events.Where(e => e.StartsWith("url: ")).ToList();
 			Assert.Equal(new[] { "url: http://www.northwindpixel.example", "url: http://www.RiverbeatPercussion.example" }, opened);
-			Click(s, "Back");
-			Assert.Equal("GameOptions", Look(s).Scene);
+			s.Click("Back");
+			Assert.Equal("GameOptions", s.Look().Scene);
 
-			Click(s, "Audio");
-			Assert.Equal(new[] { "Audio", "Sound: On", "Music: On", "Back" }, Look(s).Texts);
-			Click(s, "Sound: On");
-			Click(s, "Music: On");
-			Screen off = Look(s);
+			s.Click("Audio");
+			Assert.Equal(new[] { "Audio", "Sound: On", "Music: On", "Back" }, s.Look().Texts);
+			s.Click("Sound: On");
+			s.Click("Music: On");
+			Seen off = s.Look();
 			Assert.Equal(new[] { "Audio", "Sound: Off", "Music: Off", "Back" }, off.Texts);
 			Assert.Contains("stop: Music", off.Events);
 		}
 
 		using (Session s = new Session(prefsPath: prefs))
 		{
-			Assert.DoesNotContain(Look(s).Events, e => e.StartsWith("play: "));
+			Assert.DoesNotContain(s.Look().Events, e => e.StartsWith("play: "));
 			s.Do("wait 4");
-			Click(s, "Help & Options");
-			Click(s, "Audio");
-			Screen kept = Look(s);
+			s.Click("Help & Options");
+			s.Click("Audio");
+			Seen kept = s.Look();
 			Assert.Equal(new[] { "Audio", "Sound: Off", "Music: Off", "Back" }, kept.Texts);
 			Assert.DoesNotContain(kept.Events, e => e.StartsWith("sound: "));
 
-			Click(s, "Music: Off");
-			Click(s, "Sound: Off");
-			Screen on = Look(s);
+			s.Click("Music: Off");
+			s.Click("Sound: Off");
+			Seen on = s.Look();
 			Assert.Equal(new[] { "Audio", "Sound: On", "Music: On", "Back" }, on.Texts);
 			Assert.Contains("play: menu on Music", on.Events);
 
-			Click(s, "Back");
-			Assert.Equal("GameOptions", Look(s).Scene);
-			Click(s, "Back");
-			Assert.Equal("Splash", Look(s).Scene);
+			s.Click("Back");
+			Assert.Equal("GameOptions", s.Look().Scene);
+			s.Click("Back");
+			Assert.Equal("Splash", s.Look().Scene);
 		}
 	}
 
@@ -279,7 +279,7 @@ public class StartJobTests
 		using (var s = new Session(scene: "News"))
 		{
 			s.Do("wait 0.1");
-			Screen news = Look(s);
+			Seen news = s.Look();
 			Assert.Equal("News", news.Scene);
 			Assert.Contains("request: GET http://localhost:49787/DaldaTec/DataRequest.aspx?act=GetXML&numRows=5", news.Events);
 		}
@@ -287,27 +287,7 @@ public class StartJobTests
 
 	// ------------------------------------------------------------------ helpers
 
-	sealed class Screen
-	{
-		public string Scene;
-		public readonly List<string> Texts = new List<string>(), Objects = new List<string>(), Events = new List<string>();
-	}
 
-	/// <summary>The `look` output: the scene, the texts, the objects ("NAME at x,y"), what happened (counts dropped).</summary>
-	static Screen Look(Session s)
-	{
-		var screen = new Screen();
-		bool happened = false;
-		foreach (string line in s.Do("look").Split('\n'))
-		{
-			if (happened) screen.Events.Add(Regex.Replace(line.Trim(), @" \(x\d+\)$", ""));
-			else if (line.StartsWith("scene ")) screen.Scene = line.Split(' ')[1];
-			else if (line.StartsWith("text \"")) screen.Texts.Add(line.Substring(6, line.LastIndexOf("\" at ") - 6));
-			else if (line.StartsWith("object ")) screen.Objects.Add(line.Substring(7));
-			else if (line == "happened:") happened = true;
-		}
-		return screen;
-	}
 
 	/// <summary>A start of the program that has waited out the logo: the main menu.</summary>
 	static Session Launch(string prefs = null)
@@ -317,21 +297,17 @@ public class StartJobTests
 		return s;
 	}
 
-	static void Click(Session s, string caption)
-	{
-		Assert.StartsWith("clicked", s.Do("click " + caption));
-	}
 
 	static void ClickObject(Session s, string name)
 	{
-		string at = Look(s).Objects.Single(o => o.StartsWith(name + " at ")).Substring(name.Length + 4);
+		string at = s.Look().Objects.Single(o => o.StartsWith(name + " at ")).Substring(name.Length + 4);
 		Assert.StartsWith("clicked", s.Do("click " + at.Replace(',', ' ')));
 	}
 
 	/// <summary>On the Profiles screen: New Profile, type the name, key return.</summary>
 	static void MakeProfile(Session s, string name)
 	{
-		Click(s, "New Profile");
+		s.Click("New Profile");
 		s.Do("type " + name);
 		s.Do("key return");
 	}
