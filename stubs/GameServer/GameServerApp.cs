@@ -3,7 +3,6 @@
 
 using System.Globalization;
 using System.Text;
-using System.Xml;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Primitives;
 
@@ -39,58 +38,21 @@ public static class GameServerApp
 		public List<Member> Members = new List<Member>();
 	}
 
-	/// <summary>
-	/// Port from "--port N" (or "--port=N") on the command line, else GAME_SERVER_PORT, else 49787.
-	/// Returns 0 when the given value is not a port number.
-	/// </summary>
+	/// <summary>The port from "--port N" on the command line, else GAME_SERVER_PORT, else 49787.</summary>
 	public static int ReadPort(string[] args)
 	{
-		string text = null;
-		for (int i = 0; i < args.Length; i++)
-		{
-			if (args[i] == "--port" && i + 1 < args.Length)
-			{
-				text = args[i + 1];
-			}
-			else if (args[i].StartsWith("--port="))
-			{
-				text = args[i].Substring("--port=".Length);
-			}
-		}
-		if (text == null)
-		{
-			text = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
-		}
-		if (string.IsNullOrWhiteSpace(text))
-		{
-			return DefaultPort;
-		}
-		int port;
-		if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out port) && port >= 1 && port <= 65535)
-		{
-			return port;
-		}
-		return 0;
+		int i = Array.IndexOf(args, "--port");
+		string text = i >= 0 && i + 1 < args.Length ? args[i + 1] : Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+		return string.IsNullOrEmpty(text) ? DefaultPort : int.Parse(text, CultureInfo.InvariantCulture);
 	}
 
+	/// <summary>Listens on http://localhost:port.</summary>
 	public static WebApplication Build(int port)
 	{
-		return Build(port, new string[0]);
-	}
-
-	/// <summary>
-	/// Listens on http://localhost:port, unless args contain ASP.NET's own --urls, which then wins.
-	/// </summary>
-	public static WebApplication Build(int port, string[] args)
-	{
-		var builder = WebApplication.CreateBuilder(args);
+		var builder = WebApplication.CreateBuilder();
 		// Keep the console to the startup lines and the one-line request log below.
 		builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
-		bool urlsGiven = args.Any(a => a == "--urls" || a.StartsWith("--urls="));
-		if (!urlsGiven)
-		{
-			builder.WebHost.UseUrls("http://localhost:" + port.ToString(CultureInfo.InvariantCulture));
-		}
+		builder.WebHost.UseUrls("http://localhost:" + port.ToString(CultureInfo.InvariantCulture));
 
 		string version = Environment.GetEnvironmentVariable("GAME_SERVER_VERSION");
 		if (string.IsNullOrEmpty(version))
@@ -315,29 +277,7 @@ public static class GameServerApp
 
 	static string XmlEscape(string text)
 	{
-		var sb = new StringBuilder();
-		foreach (char c in text)
-		{
-			switch (c)
-			{
-				case '&': sb.Append("&amp;"); break;
-				case '<': sb.Append("&lt;"); break;
-				case '>': sb.Append("&gt;"); break;
-				case '"': sb.Append("&quot;"); break;
-				case '\'': sb.Append("&apos;"); break;
-				case '\t': sb.Append("&#9;"); break;
-				case '\n': sb.Append("&#10;"); break;
-				case '\r': sb.Append("&#13;"); break;
-				default:
-					// Characters XML cannot hold (e.g. control characters) are left out.
-					if (XmlConvert.IsXmlChar(c) || char.IsSurrogate(c))
-					{
-						sb.Append(c);
-					}
-					break;
-			}
-		}
-		return sb.ToString();
+		return System.Security.SecurityElement.Escape(text);
 	}
 
 	static IResult Text(string body)
