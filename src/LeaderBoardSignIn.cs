@@ -20,6 +20,7 @@ public class LeaderBoardSignIn : MonoBehaviour
 	public ErrorMessageDialog m_ErrorMessageDialog;
 
 	private GameObject m_MenusRoot;
+	private Transform[] m_HiddenMenus;
 
 	void Awake()
 	{
@@ -39,6 +40,8 @@ public class LeaderBoardSignIn : MonoBehaviour
 	public void Show(GameObject menusRoot)
 	{
 		m_MenusRoot = menusRoot;
+		// Only what shows now comes back when the panel hides.
+		m_HiddenMenus = m_MenusRoot.transform.GetComponentsInChildren<Transform>();
 		m_MenusRoot.SetActiveRecursively(false);
 
 		// The whole panel comes up, then the parts this state does not use go again.
@@ -70,7 +73,10 @@ public class LeaderBoardSignIn : MonoBehaviour
 	{
 		m_TextInputBox.Hide();
 		m_Panel.SetActiveRecursively(false);
-		m_MenusRoot.SetActiveRecursively(true);
+		foreach (Transform menu in m_HiddenMenus)
+		{
+			menu.gameObject.active = true;
+		}
 	}
 
 	void m_SignedInMenu_ButtonClicked(object sender, string caption)

@@ -169,6 +169,11 @@ public class ProfileScreen : MonoBehaviour {
 		LeaderBoardSignIn.mSelf.OnSignInComplete += new LeaderBoardSignIn.OnSignInComplete_EventHandler(mSelf_OnSignInComplete);
 	}
 
+	void OnDestroy()
+	{
+		LeaderBoardSignIn.mSelf.OnSignInComplete -= new LeaderBoardSignIn.OnSignInComplete_EventHandler(mSelf_OnSignInComplete);
+	}
+
 	void mSelf_OnSignInComplete (LeaderBoardSignIn sender, bool complete)
 	{
 		UpdateSignedInUser();

@@ -46,14 +46,14 @@ public class OnlineJobTests
 	}
 
 	[Fact]
-	public async Task Job4_SignIn_EmptyNameOrServerStoppedRefused_KeptAfterRestart_SignOut()
+	public async Task Job4_SignIn_EmptyNameOrServerStoppedRefused_KeptAfterRestart_SignOut_OnALaterVisitToo()
 	{
 		await using var server = await Server.Start();
 		string prefs;
 		using (Session s = Launch(server))
 		{
 			prefs = s.PrefsPath;
-			s.Click("Start Game");
+			EnterProfilesTwice(s);
 			Assert.Equal("Not signed in to Leaderboard", s.Look().Texts[0]);
 			s.Click("Not signed in to Leaderboard");
 			Assert.Contains("Enter your Leaderboard user name", s.Look().Texts);
@@ -73,15 +73,19 @@ public class OnlineJobTests
 			Assert.Equal("Signed in as Zed", signedIn.Texts[0]);
 			Assert.Contains("New Profile", signedIn.Texts);
 			Assert.Contains("reply: <Member UserID=\"1\" UserName=\"Zed\" />", signedIn.Events);
+			Assert.Equal(0, signedIn.Times("error:"));
+			Assert.DoesNotContain(signedIn.Objects, o => o.StartsWith("Delete"));   // every slot is empty
 		}
 		using (Session s = Launch(server, prefs))
 		{
-			s.Click("Start Game");
+			EnterProfilesTwice(s);
 			Assert.Equal("Signed in as Zed", s.Look().Texts[0]);
 			s.Click("Signed in as Zed");
 			Assert.Equal(new[] { "Signed in as Zed", "Sign Out", "Back" }, s.Look().Texts);
 			s.Click("Sign Out");
-			Assert.Equal("Not signed in to Leaderboard", s.Look().Texts[0]);
+			Seen signedOut = s.Look();
+			Assert.Equal("Not signed in to Leaderboard", signedOut.Texts[0]);
+			Assert.Equal(0, signedOut.Times("error:"));
 
 			await server.Stop();
 			SignIn(s, "Zed");
@@ -262,6 +266,15 @@ public class OnlineJobTests
 		return s;
 	}
 
+
+	/// <summary>From the main menu to the Profiles screen, back, and there again.</summary>
+	static void EnterProfilesTwice(Session s)
+	{
+		foreach (string caption in new[] { "Start Game", "Back", "Start Game" })
+		{
+			s.Click(caption);
+		}
+	}
 
 	/// <summary>On the Profiles screen, signed out: the sign-in panel, the name, OK.</summary>
 	static void SignIn(Session s, string name)
