@@ -491,7 +491,10 @@ public class Globals : MonoBehaviour
 			{	
 				// Track the match win.
 				ProfileScreen.IncrementRecordsValue(playerWhoWentOut, ProfileScreen.ProfileFields.Matches_Won, 1);
-				SharedCode.LeaderBoardStats.IncrementValue(SharedCode.LeaderBoardStats.StatsType.MatchesWon, 1);
+				if(playerWhoWentOut == CardPosition.Player_Bottom)
+				{
+					SharedCode.LeaderBoardStats.IncrementValue(SharedCode.LeaderBoardStats.StatsType.MatchesWon, 1);
+				}
 			}
 				
 			// Check for master eliminator award.

@@ -598,9 +598,8 @@ public class SharedCode : UnityEngine.MonoBehaviour
 		}
 
 		/// <summary>
-		/// Values are read back with the integer parser, so a fractional stat such as
-		/// FastestLastCard loses its fraction; a value like "1.5" parses as 0. Stats missing from
-		/// the stored XML load as 0.
+		/// Values are read back as floats, so a fractional stat such as FastestLastCard keeps its
+		/// fraction. Stats missing from the stored XML load as 0.
 		/// </summary>
 		static void LoadFromDisk()
 		{
@@ -613,7 +612,7 @@ public class SharedCode : UnityEngine.MonoBehaviour
 				{
 					for (int i = 0; i < mValues.Length; i++)
 					{
-						mValues[i] = GetNodeValue_Int(xml.DocumentElement.SelectSingleNode(((StatsType)i).ToString()));
+						mValues[i] = GetNodeValue_Float(xml.DocumentElement.SelectSingleNode(((StatsType)i).ToString()));
 					}
 				}
 				xml = null;
