@@ -60,7 +60,7 @@ public class RuleTests : IClassFixture<RuleTests.Table>
 	static readonly Pos[] Seats = { Pos.Player_Bottom, Pos.Player_Left, Pos.Player_Top, Pos.Player_Right };
 
 	/// <summary>
-	/// Every card back in the deck (nothing moving, nothing active, no chosen suit), Bottom to play
+	/// Every card back in the deck (nothing moving, nothing active, no chosen suit, no tally), Bottom to play
 	/// clockwise in a Classic game, no seat eliminated, no progress blocks or rounds won.
 	/// </summary>
 	static void Clear()
@@ -87,6 +87,7 @@ public class RuleTests : IClassFixture<RuleTests.Table>
 		Globals.mCurrentPlayerPosition = Pos.Player_Bottom;
 		Globals.mCurrentPlayDirection = Globals.PlayDirection.Clockwise;
 		Globals.mWaitingOnPlayer = null;
+		Globals.mShowCardTally = false;
 		PauseButton.mGamePaused = false;
 		ProfileScreen.mGameType = ProfileScreen.GameType.Classic;
 		Array.Clear(Player.mAwardStats, 0, Player.mAwardStats.Length);
@@ -315,6 +316,26 @@ public class RuleTests : IClassFixture<RuleTests.Table>
 		Assert.Equal("1", Record(ProfileScreen.ProfileFields.Twos_Played));
 	}
 
+	[Fact]
+	public void SuitChooseDialog_AComputerSeatNamesTheSuitItHoldsMostOf_TheJokerTakesIt_TheTurnPassesByTwo_InEliminationTheDrawerIsOut()
+	{
+		Clear();
+		Hands();
+		ProfileScreen.mGameType = ProfileScreen.GameType.Elimination;
+		Put(Rank.Nine, Suit.Spades, Pos.Player_Left);
+		PlayingCard joker = Put(Rank.Joker, Suit.NoSuit, Pos.Pile);
+		Globals.mCurrentPlayerPosition = Pos.Player_Left;
+
+		SuitChooseDialog.mSuitChooseDialog.ToggleVisibility(true);
+		Stage.RunTo(Runner.Time + SuitChooseDialog.mSuitChooseDialog.m_AIChooseDelay + 0.1f);
+		Assert.False(SuitChooseDialog.mSuitChooseDialog.m_IsVisible);
+		Assert.Equal(Suit.Spades, joker.m_suit);
+		Assert.Equal(Suit.Spades_Center, joker.m_overrideSuit);
+		Assert.Equal(Suit.Spades, Deck.mChosenSuit);
+		Assert.Equal(Pos.Player_Right, Globals.mCurrentPlayerPosition);
+		Assert.Equal(new[] { false, false, true, false }, Seats.Select(seat => Globals.mPlayers[(int)seat].m_Eliminated));
+	}
+
 	// ---------------- round over ----------------
 
 	[Fact]
@@ -408,6 +429,9 @@ public class RuleTests : IClassFixture<RuleTests.Table>
 		Assert.Equal("2", Record(ProfileScreen.ProfileFields.Rounds_Won));
 		Assert.Equal(new[] { ProfileScreen.Awards.Drawless_Round }, AwardQueue());
 
+		// The leaderboard counts only the bottom seat's match wins.
+		SharedCode.LeaderBoardStats.UserID = 7;
+		SharedCode.LeaderBoardStats.ResetArray();
 		IconFrame.AddRadSymbol(Pos.Player_Left);
 		IconFrame.AddRadSymbol(Pos.Player_Left);
 		Globals.HandleRoundOver(Pos.Player_Left);
@@ -415,10 +439,13 @@ public class RuleTests : IClassFixture<RuleTests.Table>
 		Assert.Equal(Pos.Player_Left, Globals.mLastWinner);
 		Assert.Equal("2", Record(ProfileScreen.ProfileFields.Rounds_Won));
 		Assert.Equal("0", Record(ProfileScreen.ProfileFields.Matches_Won));
+		Assert.StartsWith("0|", SharedCode.LeaderBoardStats.Data);
 
 		Globals.HandleRoundOver(Pos.Player_Bottom);
 		Assert.Equal(Globals.GameState.MatchOver, Globals.mGameState);
 		Assert.Equal("1", Record(ProfileScreen.ProfileFields.Matches_Won));
+		Assert.StartsWith("1|", SharedCode.LeaderBoardStats.Data);
+		SharedCode.LeaderBoardStats.UserID = 0;
 	}
 
 	// ---------------- the computer's choice ----------------
