@@ -58,14 +58,12 @@ public class Encryption
 			}
 
 			byte[] hash = ComputeHash(data, IVLength + cipherLength);
-			int difference = 0;
 			for (int i = 0; i < HashLength; i++)
 			{
-				difference |= hash[i] ^ data[IVLength + cipherLength + i];
-			}
-			if (difference != 0)
-			{
-				return string.Empty;
+				if (hash[i] != data[IVLength + cipherLength + i])
+				{
+					return string.Empty;
+				}
 			}
 
 			byte[] iv = new byte[IVLength];

@@ -199,8 +199,9 @@ namespace UnityEngine
         public static void LogException(Exception exception) =>
             Runner.AddEvent($"error: {exception.GetType().Name}: {exception.Message}");
 
-        // Nothing is drawn here.
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        // Nothing is drawn here: the line is recorded as an event.
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) =>
+            Runner.AddEvent($"line: {start} to {end} {color}");
     }
 
     public sealed class WWWForm

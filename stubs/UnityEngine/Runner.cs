@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: its player loop. Not Unity API -- the Runner that the host and the tests drive:
-// settings, scenes, frames, input, assets, and reading what is shown and what happened (see notes/runner-api.md).
+// settings, scenes, frames, input, assets, and reading what is shown and what happened.
 using System;
 using System.Collections.Generic;
 using System.IO;

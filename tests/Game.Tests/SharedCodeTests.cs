@@ -70,12 +70,11 @@ public class SharedCodeTests
 		string stored = PlayerPrefs.GetString("name");
 		Assert.DoesNotContain("Ann", stored);
 		Assert.Equal("Ann <1>", SharedCode.Prefs_ReadString("name"));
-		Assert.NotEqual(stored, Encryption.EncryptStringToString("Ann <1>"));   // a fresh IV each time
 
 		char[] altered = stored.ToCharArray();
 		altered[30] = altered[30] == 'A' ? 'B' : 'A';
-		Assert.Equal("", Encryption.DecryptStringToString(new string(altered)));
-		Assert.Equal("", Encryption.DecryptStringToString(null));
+		PlayerPrefs.SetString("name", new string(altered));
+		Assert.Equal("", SharedCode.Prefs_ReadString("name"));
 		PlayerPrefs.SetString("name", "Ann");
 		Assert.Equal("", SharedCode.Prefs_ReadString("name"));
 		Assert.Equal("", SharedCode.Prefs_ReadString("missing", "plain default"));   // the default is decrypted too

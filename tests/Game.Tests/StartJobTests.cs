@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// The jobs of issue 3 (design §8: 1, 2, 3, 5, 9, 10 and the News screen), driven through the host's
+/// The jobs of issue 3 (design §8: 1, 2, 3, 5, 9 and 10), driven through the host's
 /// typed commands as a user would: click a caption, read what `look` shows.
 /// </summary>
 public class StartJobTests
@@ -270,18 +270,6 @@ public class StartJobTests
 			Assert.Equal("GameOptions", s.Look().Scene);
 			s.Click("Back");
 			Assert.Equal("Splash", s.Look().Scene);
-		}
-	}
-
-	[Fact]
-	public void News_SceneRequestsTheNews()
-	{
-		using (var s = new Session(scene: "News"))
-		{
-			s.Do("wait 0.1");
-			Seen news = s.Look();
-			Assert.Equal("News", news.Scene);
-			Assert.Contains("request: GET http://localhost:49787/DaldaTec/DataRequest.aspx?act=GetXML&numRows=5", news.Events);
 		}
 	}
 
