@@ -174,8 +174,9 @@ public class Globals : MonoBehaviour
 			case CardPosition.Pile:
 				break;
 				
-			// Only Left, Top and Right refresh mWaitingOnPlayer. On Bottom, Deck or Pile it keeps
+			// Every seat refreshes mWaitingOnPlayer, the bottom one too. On Deck or Pile it keeps
 			// its previous value.
+			case CardPosition.Player_Bottom:
 			case CardPosition.Player_Left:
 			case CardPosition.Player_Top:
 			case CardPosition.Player_Right:

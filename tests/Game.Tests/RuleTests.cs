@@ -214,7 +214,7 @@ public class RuleTests : IClassFixture<RuleTests.Table>
 	// ---------------- turn order ----------------
 
 	[Fact]
-	public void GetNextPlayerPosition_ClockwiseBottomLeftTopRight_CounterClockwiseBack_SevenStepsTwo_FourStaysPut()
+	public void GetNextPlayerPosition_ClockwiseBottomLeftTopRight_CounterClockwiseBack_SevenStepsTwo_FourStaysPut_AdvancingWaitsOnTheNewSeat()
 	{
 		Clear();
 		for (int i = 0; i < 4; i++)
@@ -225,14 +225,18 @@ public class RuleTests : IClassFixture<RuleTests.Table>
 			Assert.Equal(Seats[i], Globals.GetNextPlayerPosition(0, Globals.PlayDirection.CounterClockwise, Seats[i]));
 		}
 
-		// Advancing follows the current seat and direction.
+		// Advancing follows the current seat and direction, and the seat it reaches is the one
+		// waited on, yours too.
 		Globals.mCurrentPlayerPosition = Pos.Player_Top;
+		Globals.mWaitingOnPlayer = Globals.mPlayers[(int)Pos.Player_Top];
 		Globals.mCurrentPlayDirection = Globals.PlayDirection.CounterClockwise;
 		Globals.AdvanceNextPlayerPosition(2);
 		Assert.Equal(Pos.Player_Bottom, Globals.mCurrentPlayerPosition);
+		Assert.Same(Globals.mPlayers[(int)Pos.Player_Bottom], Globals.mWaitingOnPlayer);
 		Globals.ReversePlayDirection();
 		Globals.AdvanceNextPlayerPosition();
 		Assert.Equal(Pos.Player_Left, Globals.mCurrentPlayerPosition);
+		Assert.Same(Globals.mPlayers[(int)Pos.Player_Left], Globals.mWaitingOnPlayer);
 	}
 
 	[Fact]
