@@ -61,8 +61,8 @@ public class Clickable3DObject : MonoBehaviour
 	}
 	void Update()
 	{
-		// An object with no renderer still takes clicks, but IsMouseInBounds then reads
-		// gameObject.renderer and fails.
+		// An object with no renderer still takes clicks; IsMouseInBounds then tests the first
+		// renderer among its children.
 		if(m_BypassClick == false && enabled == true)
 		{
 			if(renderer == null || renderer.enabled == true)
@@ -117,7 +117,12 @@ public class Clickable3DObject : MonoBehaviour
 		// Always uses the first camera in Camera.allCameras, which may not be the one showing this
 		// object.
 		Ray l_Ray = Camera.allCameras[0].ScreenPointToRay(Input.mousePosition);
-		Bounds l_Bounds = gameObject.renderer.bounds;
+		Renderer l_Renderer = GetComponentInChildren<Renderer>();
+		if(l_Renderer == null)
+		{
+			return false;
+		}
+		Bounds l_Bounds = l_Renderer.bounds;
 		bool l_Contained = false;
 		l_Contained = l_Bounds.IntersectRay(l_Ray);
 		// The scaled box is tested only after the plain box hits, so a scale above 1 cannot widen

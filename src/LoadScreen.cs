@@ -22,10 +22,10 @@ public class LoadScreen : MonoBehaviour
 
     private void Awake()
     {
-        // A newer instance replaces the old one; Destroy is given the component, so the old
-        // GameObject itself remains.
+        // A newer instance replaces the old one, and the old GameObject goes with it, so its
+        // texture can't stay on screen.
         if ( instance != null )
-            Destroy( instance );
+            Destroy( instance.gameObject );
 
         instance = this;
         instance.guiTexture.enabled = false;

@@ -203,16 +203,14 @@ public class ScrollBar : MonoBehaviour
     { 
         if ( m_LocalTransform != null )
         {
-            // The small offset is added to the computed position before clamping.
+            // The small offset moves the computed position toward the far end before clamping.
             const float fudge = .001f;
             Vector3 newLocation = m_ScrollBarButton.m_LocalTransform.position;
             switch ( m_ScrollDirection )
             {
                 case ScrollDirection.Vertical:
-                    // Places the button measured up from the bottom, yet the reported percentage
-                    // is measured down from the top, so a vertical request of p reports about 1 -
-                    // p.
-                    newLocation.y = m_Bottom + ( m_scrollHeight * percentage ) + fudge;
+                    // Measured down from the top, as the reported percentage and a drag are.
+                    newLocation.y = m_Top - ( m_scrollHeight * percentage ) - fudge;
                     if ( newLocation.y > m_Top )
                     {
                         newLocation.y = m_Top;

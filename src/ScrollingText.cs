@@ -91,11 +91,11 @@ public class ScrollingText : MonoBehaviour
 		m_GUIMessageBox.Caption = caption;
 		m_LocalTransform.position = position;
 		
-		// All flash calls share one delay, so they fire together: an even count toggles back to
-		// visible, e.g. 2 flashes over 3 s both fire at 1.5 s.
+		// The flashes are spread evenly over the lifetime, e.g. 2 flashes over 3 s toggle at 1.5 s
+		// and 3 s.
 		float fractionalSeconds = (lifeTimeInSeconds / totalFlashes);
 		for (int i=0; i<totalFlashes; i++)
-			Invoke("SwitchVisibility", fractionalSeconds);
+			Invoke("SwitchVisibility", fractionalSeconds * (i + 1));
 		Invoke ("Hide", lifeTimeInSeconds);
 	}
 	
@@ -117,7 +117,7 @@ public class ScrollingText : MonoBehaviour
 		m_LocalTransform.position = position;
 		m_Velocity = velocity;
 		m_SecondsPerSwitch = secondsPerSwitch;
-		m_LastBounce = Time.time;
+		m_LastBounce = Time.realtimeSinceStartup;
 		Invoke("SwitchDirectionAndInvoke", m_SecondsPerSwitch);
 	}
 	
@@ -156,8 +156,7 @@ public class ScrollingText : MonoBehaviour
 	{
 		if (m_SecondsPerSwitch > 0)
 		{
-			// Uses real time while ShowBouncingStatic seeds with game time, so the first reversal
-			// can come early or late when they differ.
+			// Real time, as ShowBouncingStatic seeds it.
 			if (m_LastBounce + m_SecondsPerSwitch < Time.realtimeSinceStartup)
 			{
 				SwitchDirection();
@@ -169,11 +168,11 @@ public class ScrollingText : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Hide does not cancel pending Invoke calls, so old toggles can still fire on a caption shown
-	/// later.
+	/// Hide cancels pending Invoke calls, so old toggles can't fire on a caption shown later.
 	/// </summary>
 	public void Hide()
 	{
+		CancelInvoke();
 		m_Behavior = Behavior.Stopped;
 		m_SecondsPerSwitch = 0;
 		SwitchVisibility(false);

@@ -118,7 +118,7 @@ public class ScrollingText3D : MonoBehaviour
 		// fires at the end.
 		float fractionalSeconds = (lifeTimeInSeconds / totalFlashes);
 		for (int i=0; i<totalFlashes; i++)
-			Invoke("SwitchVisibility", fractionalSeconds);
+			Invoke("SwitchVisibility", fractionalSeconds * (i + 1));
 		Invoke ("Hide", lifeTimeInSeconds);
 	}
 	
@@ -140,7 +140,7 @@ public class ScrollingText3D : MonoBehaviour
 		m_LocalTransform.position = position;
 		m_Velocity = velocity;
 		m_SecondsPerSwitch = secondsPerSwitch;
-		m_LastBounce = Time.time;
+		m_LastBounce = Time.realtimeSinceStartup;
 		// This Invoke only checks the timer once; FixedUpdate calls the same method every step to
 		// keep bouncing.
 		Invoke("SwitchDirectionAndInvoke", m_SecondsPerSwitch);
@@ -193,11 +193,12 @@ public class ScrollingText3D : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Visibility goes off first, so text and background are hidden before state is reset even
-	/// though pending Invoke calls survive.
+	/// Visibility goes off first, so text and background are hidden before state is reset; pending
+	/// Invoke calls are cancelled, so none reaches a caption shown later.
 	/// </summary>
 	public void Hide()
 	{
+		CancelInvoke();
 		SwitchVisibility (false);
 		m_Behavior = Behavior.Stopped;
 		m_SecondsPerSwitch = 0;

@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The components no scene places (design §5), each put on a GameObject as a scene would and held
-/// to the rule it exists for.
+/// The components no scene places (design §5), and what no job reaches of placed ones, each put on
+/// a GameObject as a scene would and held to the rule it exists for.
 /// </summary>
 public class ComponentTests
 {
@@ -204,7 +204,7 @@ public class ComponentTests
 	}
 
 	[Fact]
-	public void ScrollingText_MovesItsCaptionByItsVelocityEachStep_HidesAfterItsLifetime()
+	public void ScrollingText_MovesItsCaptionByItsVelocityEachStep_HidesAfterItsLifetime_FlashesEvenly_ACaptionShownAfterAHideOutlivesTheOldTimers()
 	{
 		ScrollingText text = null;
 		Stage.Load(() =>
@@ -230,6 +230,94 @@ public class ComponentTests
 		Assert.False(text.IsActive);
 		Assert.DoesNotContain(Runner.Look(), s => s.Kind == "box");
 		Assert.Equal(x, text.transform.position.x);
+
+		FlashThenShowAfterAHide(caption => text.ShowFlashingTimed(caption, Vector3.zero),
+			caption => text.ShowScrolling(caption, Vector3.zero, new Vector2(), 1f), text.Hide, caption => Stage.Find("box", caption) != null);
+	}
+
+	/// <summary>The GamePlay scene's 3D scrolling text (EffectManager's pool), as its prefab holds it.</summary>
+	[Fact]
+	public void ScrollingText3D_FlashingTimedTogglesEvenlyOverItsLifetime_ACaptionShownAfterAHideOutlivesTheOldTimers()
+	{
+		ScrollingText3D text = null;
+		Stage.Load(() =>
+		{
+			Stage.Camera();
+			var go = new GameObject("Scrolling Text");
+			text = go.AddComponent<ScrollingText3D>();
+			text.m_TextMesh = Stage.Text(go, "");
+			text.m_TextMesh.renderer.sharedMaterial = new Material();
+			var background = new GameObject("Text Background");
+			background.transform.parent = go.transform;
+			background.AddComponent<MeshRenderer>();
+			text.m_BackgroundTransform = background.transform;
+		});
+		PauseButton.mGamePaused = false;
+		Runner.Frame();
+		FlashThenShowAfterAHide(caption => text.ShowFlashingTimed(caption, Vector3.zero),
+			caption => text.ShowScrolling(caption, Vector3.zero, new Vector2(), 1f), text.Hide, caption => Stage.Find("text", caption) != null);
+	}
+
+	/// <summary>
+	/// ShowFlashingTimed with its defaults (two flashes over 3 s), then a caption scrolling for 1 s,
+	/// hidden at 0.5 s and followed by another.
+	/// </summary>
+	static void FlashThenShowAfterAHide(Action<string> flash, Action<string> scroll, Action hide, Func<string, bool> shown)
+	{
+		float start = Runner.Time;
+		flash("SKIPPED");
+		Stage.RunTo(start + 1f);
+		Assert.True(shown("SKIPPED"));
+		Stage.RunTo(start + 2f);
+		Assert.False(shown("SKIPPED"));   // hidden by the first flash, at 1.5 s
+		Stage.RunTo(start + 3.1f);
+
+		start = Runner.Time;
+		scroll("REVERSE");
+		Stage.RunTo(start + 0.5f);
+		hide();
+		scroll("PLAY AGAIN");
+		Stage.RunTo(start + 1.2f);
+		Assert.True(shown("PLAY AGAIN"));   // the first caption's Hide, due at 1 s, is gone
+		Stage.RunTo(start + 1.6f);
+		Assert.False(shown("PLAY AGAIN"));
+	}
+
+	// ---------------- placed parts no job reaches ----------------
+
+	[Fact]
+	public void Clickable3DObject_WithNoRendererOfItsOwn_IsHitOnItsChildsBounds()
+	{
+		Clickable3DObject label = null;
+		Stage.Load(() =>
+		{
+			Stage.Camera();
+			label = new GameObject("Label").AddComponent<Clickable3DObject>();
+			Stage.Text(label.gameObject, "Sign In");
+		});
+		int released = 0;
+		label.OnMouseUp += sender => released++;
+		Stage.Click(400 + 2 * 48, 240);   // beside it
+		Stage.Click(400, 240);
+		Assert.Equal(1, released);
+		Assert.DoesNotContain(Runner.TakeEvents(), e => e.StartsWith("error:"));
+	}
+
+	[Fact]
+	public void LoadScreen_ASceneWithItsOwnOverlay_ReplacesTheShownOneWhole()
+	{
+		Stage.Load(() =>
+		{
+			Stage.Camera();
+			var go = new GameObject("LoadScreen");
+			go.AddComponent<GUITexture>();
+			go.AddComponent<LoadScreen>().m_GUIStyle_Caption = new GUIStyle();
+		});
+		Runner.Frame();
+		LoadScreen.Load("T");
+		Assert.True(LoadScreen.instance.guiTexture.enabled);
+		Frames(3);
+		Assert.Equal(new[] { false }, Runner.FindAll<GUITexture>().Select(t => t.enabled));
 	}
 
 	// ---------------- animations ----------------
@@ -534,6 +622,32 @@ public class ComponentTests
 		Runner.MouseHeld = true;   // a press off the bar starts no drag
 		Runner.Frame();
 		Assert.Equal(count, reported.Count);
+	}
+
+	[Fact]
+	public void ScrollBar_VerticalSetPositionForPercentage_PlacesTheButtonDownFromTheTop_ReportsThatPercentage()
+	{
+		ScrollBar bar = null;
+		Stage.Load(() =>
+		{
+			Stage.Camera();
+			var go = new GameObject("Bar");
+			go.transform.localScale = new Vector3(1, 10, 1);   // y from -5 to 5
+			go.AddComponent<MeshRenderer>();
+			bar = go.AddComponent<ScrollBar>();
+			var button = new GameObject("Button");
+			button.transform.parent = go.transform;
+			button.transform.localScale = new Vector3(1, 0.1f, 1);   // 1 high: the track runs 4.4 .. -4.4
+			button.AddComponent<MeshRenderer>();
+			button.AddComponent<ScrollBarButton>();
+		});
+		bar.Initialize();
+		var reported = new List<float>();
+		bar.OnScroll += (sender, button, percentage) => reported.Add(percentage);
+
+		bar.SetPositionForPercentage(0.25f);
+		Assert.Equal(0.25f, reported.Last(), 2);
+		Assert.Equal(2.2f, bar.GetComponentInChildren<ScrollBarButton>().transform.position.y, 2);
 	}
 
 	static void Frames(int n)
