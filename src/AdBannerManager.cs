@@ -53,6 +53,10 @@ public class AdBannerManager : MonoBehaviour {
 	void OnDestroy ()
 	{
 		mSelf = null;
+		AdMobAndroidManager.interstitialReceivedAdEvent -= AdMobAndroidManager_interstitialReceivedAdEvent;
+		AdMobAndroidManager.interstitialDismissingScreenEvent -= AdMobAndroidManager_interstitialDismissingScreenEvent;
+		AdMobAndroidManager.interstitialFailedToReceiveAdEvent -= AdMobAndroidManager_interstitialFailedToReceiveAdEvent;
+		AdMobAndroidManager.interstitialPresentingScreenEvent -= AdMobAndroidManager_interstitialPresentingScreenEvent;
 	}
 	
 	public bool IntersistialSupported

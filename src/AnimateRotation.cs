@@ -37,13 +37,17 @@ public class AnimateRotation : MonoBehaviour
 	{
 		m_Transform.localRotation = m_DefaultRotation;
 
-		// With m_Alternate, half the enables spin in reverse; otherwise the previous speed is
-		// kept.
+		// With m_Alternate, half the enables spin in reverse and the other half take the initial
+		// speed.
 		if (m_Alternate)
 		{
 			if (UnityEngine.Random.Range (0, 2) == 0)
 			{
 				m_rotationSpeed = -m_InitialRotationSpeed;	
+			}
+			else
+			{
+				m_rotationSpeed = m_InitialRotationSpeed;
 			}
 		}
 		else

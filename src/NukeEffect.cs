@@ -96,6 +96,7 @@ public class NukeEffect : MonoBehaviour
     }
     public void HideEmitters()
     {
+        CancelInvoke();
         ToggleEmitters( false );
     }
 

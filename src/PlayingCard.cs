@@ -206,10 +206,10 @@ public partial class PlayingCard : MonoBehaviour, IComparable<PlayingCard>
             // below.
             int startingCardsForPlayer = Deck.CountCardsInPosition(m_CardPosition);
 
-            m_CardPosition = cardPosition;
             // The new order index is taken before this card counts in its new position, so it
             // becomes the topmost card there (index equal to the old count).
             m_OrderIndex = Deck.CountCardsInPosition(cardPosition);
+            m_CardPosition = cardPosition;
 
             // A forced position places the card at once and skips the animated move, so no
             // CardMoveStarted or CardMoveStopped and no played-card effect happen.

@@ -92,11 +92,11 @@ public class SharedCode : UnityEngine.MonoBehaviour
 				// log exception only on editor
 				if (UnityEngine.Application.isEditor)
 					UnityEngine.Debug.LogException(ex);
+				strXml = defaultValue;
 			}
 		}
-		// When decryption or parsing fails, this returns the decrypted text, not the default. An
-		// empty or missing pref returns defaultValue unchanged, or an empty string for a null
-		// default.
+		// When decryption or parsing fails, this returns the default. An empty or missing pref
+		// returns defaultValue unchanged, or an empty string for a null default.
 		return strXml;
 	}
 	#endregion
