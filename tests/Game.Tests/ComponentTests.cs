@@ -588,24 +588,8 @@ public class ComponentTests
 	[Fact]
 	public void ScrollBar_DragOnTheBarReportsTheButtonOffsetAsAPercentageOfTheTrack()
 	{
-		ScrollBar bar = null;
-		Stage.Load(() =>
-		{
-			Stage.Camera();
-			var go = new GameObject("Bar");
-			go.transform.localScale = new Vector3(10, 1, 1);   // x from -5 to 5
-			go.AddComponent<MeshRenderer>();
-			bar = go.AddComponent<ScrollBar>();
-			bar.m_ScrollDirection = ScrollBar.ScrollDirection.Horizontal;
-			var button = new GameObject("Button");
-			button.transform.parent = go.transform;
-			button.transform.localScale = new Vector3(0.1f, 1, 1);   // 1 wide: the track runs -4.4 .. 4.4
-			button.AddComponent<MeshRenderer>();
-			button.AddComponent<ScrollBarButton>();
-		});
-		bar.Initialize();
 		var reported = new List<float>();
-		bar.OnScroll += (sender, button, percentage) => reported.Add(percentage);
+		ScrollBar bar = Bar(ScrollBar.ScrollDirection.Horizontal, reported);   // the track runs -4.4 .. 4.4
 
 		Runner.MouseHeld = true;
 		Runner.MousePosition = new Vector3(400 - 2.2f * 48, 240, 0);   // a quarter along
@@ -627,27 +611,39 @@ public class ComponentTests
 	[Fact]
 	public void ScrollBar_VerticalSetPositionForPercentage_PlacesTheButtonDownFromTheTop_ReportsThatPercentage()
 	{
-		ScrollBar bar = null;
-		Stage.Load(() =>
-		{
-			Stage.Camera();
-			var go = new GameObject("Bar");
-			go.transform.localScale = new Vector3(1, 10, 1);   // y from -5 to 5
-			go.AddComponent<MeshRenderer>();
-			bar = go.AddComponent<ScrollBar>();
-			var button = new GameObject("Button");
-			button.transform.parent = go.transform;
-			button.transform.localScale = new Vector3(1, 0.1f, 1);   // 1 high: the track runs 4.4 .. -4.4
-			button.AddComponent<MeshRenderer>();
-			button.AddComponent<ScrollBarButton>();
-		});
-		bar.Initialize();
 		var reported = new List<float>();
-		bar.OnScroll += (sender, button, percentage) => reported.Add(percentage);
+		ScrollBar bar = Bar(ScrollBar.ScrollDirection.Vertical, reported);   // the track runs 4.4 .. -4.4
 
 		bar.SetPositionForPercentage(0.25f);
 		Assert.Equal(0.25f, reported.Last(), 2);
 		Assert.Equal(2.2f, bar.GetComponentInChildren<ScrollBarButton>().transform.position.y, 2);
+	}
+
+	/// <summary>
+	/// An initialized bar 10 long (-5 .. 5) along direction, with a button 1 long, at the centre of
+	/// the screen; what it reports goes to reported.
+	/// </summary>
+	static ScrollBar Bar(ScrollBar.ScrollDirection direction, List<float> reported)
+	{
+		ScrollBar bar = null;
+		bool vertical = direction == ScrollBar.ScrollDirection.Vertical;
+		Stage.Load(() =>
+		{
+			Stage.Camera();
+			var go = new GameObject("Bar");
+			go.transform.localScale = vertical ? new Vector3(1, 10, 1) : new Vector3(10, 1, 1);
+			go.AddComponent<MeshRenderer>();
+			bar = go.AddComponent<ScrollBar>();
+			bar.m_ScrollDirection = direction;
+			var button = new GameObject("Button");
+			button.transform.parent = go.transform;
+			button.transform.localScale = vertical ? new Vector3(1, 0.1f, 1) : new Vector3(0.1f, 1, 1);
+			button.AddComponent<MeshRenderer>();
+			button.AddComponent<ScrollBarButton>();
+		});
+		bar.Initialize();
+		bar.OnScroll += (sender, button, percentage) => reported.Add(percentage);
+		return bar;
 	}
 
 	static void Frames(int n)
