@@ -1,4 +1,4 @@
-// The typed commands of design §5: each one acts on the running game and returns its output as text
+// The typed commands: each one acts on the running game and returns its output as text
 // (nothing is printed here, so tests can drive the game in-process).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The GamePlay scene (design §5) as its scene file would hold it: the table with the deck, the pile
+// The GamePlay scene as its scene file would hold it: the table with the deck, the pile
 // and four seats, the card and effect prefabs, the seats' icon frames, the last-card and suit
 // dialogs, the doors, the round and match summaries, the pause button and menu, and the message,
 // awards and saving boxes. Objects are created in the order their Start methods must run (Start

@@ -1,4 +1,4 @@
-// The scenes the game loads, built as their scene files would hold them (design §5), registered in
+// The scenes the game loads, built as their scene files would hold them, registered in
 // build order: Application.LoadLevel(int) follows it, Logo is index 0. World units: the camera sees
 // x -8.33..8.33, y -5..5 (48 pixels a unit).
 using UnityEngine;

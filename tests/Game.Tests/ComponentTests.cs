@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The components no scene places (design §5), and what no job reaches of placed ones, each put on
+/// The components no scene places, and what no job reaches of placed ones, each put on
 /// a GameObject as a scene would and held to the rule it exists for.
 /// </summary>
 public class ComponentTests

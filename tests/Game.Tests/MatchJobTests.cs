@@ -5,13 +5,13 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// The jobs of issue 4 (6, 7, 8 and 13): the GamePlay scene driven through the host's typed
+/// Whole matches, pause and ads: the GamePlay scene driven through the host's typed
 /// commands as a user would, with the bottom seat played by Bot. A seed makes each run repeat.
 /// </summary>
 public class MatchJobTests
 {
 	[Fact]
-	public void Job6_ClassicMatch_OpeningTurnsRoundsMatchSummaryNewMatchQuitAndRecord()
+	public void ClassicMatch_OpeningTurnsRoundsMatchSummaryNewMatchQuitAndRecord()
 	{
 		using (Session s = BeginMatch(19, "Classic"))
 		{
@@ -152,7 +152,7 @@ public class MatchJobTests
 	}
 
 	[Fact]
-	public void Job7_Elimination_PenaltiesEliminate_PlaySkipsThem_LastSeatLeftWins()
+	public void Elimination_PenaltiesEliminate_PlaySkipsThem_LastSeatLeftWins()
 	{
 		using (Session s = BeginMatch(5, "Elimination"))
 		{
@@ -193,7 +193,7 @@ public class MatchJobTests
 	}
 
 	[Fact]
-	public void Job8_Pause_FreezesTheTable_ResumeGoesOn_QuitToProfileOptions_SecondMatchAsTheFirst()
+	public void Pause_FreezesTheTable_ResumeGoesOn_QuitToProfileOptions_SecondMatchAsTheFirst()
 	{
 		using (Session s = BeginMatch(1, "Classic"))
 		{
@@ -229,7 +229,7 @@ public class MatchJobTests
 	}
 
 	[Fact]
-	public void Job13_Ads_BetweenRoundsTheInterstitialShowsAsTheDoorsClose_ThenPlayGoesOn()
+	public void Ads_BetweenRoundsTheInterstitialShowsAsTheDoorsClose_ThenPlayGoesOn()
 	{
 		using (Session s = BeginMatch(1, "Classic"))
 		{

@@ -14,13 +14,13 @@ using Microsoft.AspNetCore.Builder;
 using Xunit;
 
 /// <summary>
-/// The online jobs of issue 5 (design §8: 1, 4, 11, 12 and 14) against the server stand-in, started
+/// The online jobs against the server stand-in, started
 /// in each test on a local port, driven through the host's typed commands as a user would.
 /// </summary>
 public class OnlineJobTests
 {
 	[Fact]
-	public async Task Job1_InstallIdAskedOnce_KeptAndSentWithLaterRequests()
+	public async Task InstallIdAskedOnce_KeptAndSentWithLaterRequests()
 	{
 		await using var server = await Server.Start();
 		// The server has handed out ids 1 and 2 to other devices, so this one gets 3.
@@ -46,7 +46,7 @@ public class OnlineJobTests
 	}
 
 	[Fact]
-	public async Task Job4_SignIn_EmptyNameOrServerStoppedRefused_KeptAfterRestart_SignOut_OnALaterVisitToo()
+	public async Task SignIn_EmptyNameOrServerStoppedRefused_KeptAfterRestart_SignOut_OnALaterVisitToo()
 	{
 		await using var server = await Server.Start();
 		string prefs;
@@ -99,7 +99,7 @@ public class OnlineJobTests
 	}
 
 	[Fact]
-	public async Task Job11_Leaderboard_ShowsTheServersRows_OrTheErrorWhenStopped_BackToMenu()
+	public async Task Leaderboard_ShowsTheServersRows_OrTheErrorWhenStopped_BackToMenu()
 	{
 		await using var server = await Server.Start();
 		await server.Post("act=RegisterMemberDevice&uname=Ann");
@@ -128,7 +128,7 @@ public class OnlineJobTests
 	}
 
 	[Fact]
-	public async Task Job12_StatsUpload_KeptWhenServerStopped_SavedOnQuit_UploadedAfterNextMatch()
+	public async Task StatsUpload_KeptWhenServerStopped_SavedOnQuit_UploadedAfterNextMatch()
 	{
 		await using var server = await Server.Start();
 		string prefs;
@@ -182,7 +182,7 @@ public class OnlineJobTests
 	}
 
 	[Fact]
-	public async Task Job14_News_LogsTheRowsTheServerReturns()
+	public async Task News_LogsTheRowsTheServerReturns()
 	{
 		// NewsScreen names this address itself; the game server setting does not apply to it.
 		await using var server = await Server.Start(49787);

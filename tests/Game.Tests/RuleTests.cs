@@ -10,7 +10,7 @@ using Rank = PlayingCard.Rank;
 using Suit = PlayingCard.Suit;
 
 /// <summary>
-/// The game rules the jobs rest on (issue 2, item 7), run on the game's own objects as the GamePlay
+/// The game rules the jobs rest on, run on the game's own objects as the GamePlay
 /// scene holds them: one table for the class, every test arranging the cards, turn and seats it
 /// relies on, then calling the game's methods.
 /// </summary>

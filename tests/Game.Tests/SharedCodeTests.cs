@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The public calls no screen uses (design §8 job 15): WebInterface.StartDownloadAppVersion and
+/// The public calls no screen uses: WebInterface.StartDownloadAppVersion and
 /// SharedCode's helpers, as the library they are.
 /// </summary>
 public class SharedCodeTests

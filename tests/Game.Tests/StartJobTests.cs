@@ -5,13 +5,13 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// The jobs of issue 3 (design §8: 1, 2, 3, 5, 9 and 10), driven through the host's
+/// The start, the menus and the screens they lead to, driven through the host's
 /// typed commands as a user would: click a caption, read what `look` shows.
 /// </summary>
 public class StartJobTests
 {
 	[Fact]
-	public void Job1_LogoShows_ThenAboutThreeSecondsLaterTheMainMenu()
+	public void LogoShows_ThenAboutThreeSecondsLaterTheMainMenu()
 	{
 		using (var s = new Session())
 		{
@@ -32,7 +32,7 @@ public class StartJobTests
 	}
 
 	[Fact]
-	public void Job2_MainMenu_EachButtonReachesItsScreen_QuitEndsTheProgram()
+	public void MainMenu_EachButtonReachesItsScreen_QuitEndsTheProgram()
 	{
 		var screens = new[] { ("Start Game", "Profiles", "Back"), ("Leaderboard", "Leaderboard", "Rank"), ("Help & Options", "GameOptions", "How To Play") };
 		foreach (var (button, scene, shown) in screens)
@@ -53,7 +53,7 @@ public class StartJobTests
 	}
 
 	[Fact]
-	public void Job3_Profiles_CreateRefuseCancelDeleteSelect_KeptAfterRestart()
+	public void Profiles_CreateRefuseCancelDeleteSelect_KeptAfterRestart()
 	{
 		string prefs;
 		using (Session s = Launch())
@@ -116,7 +116,7 @@ public class StartJobTests
 	}
 
 	[Fact]
-	public void Job5_GameTypeDifficultyProfileOptions_LeadWhereTheCodeSays()
+	public void GameTypeDifficultyProfileOptions_LeadWhereTheCodeSays()
 	{
 		using (Session s = Launch())
 		{
@@ -158,7 +158,7 @@ public class StartJobTests
 	}
 
 	[Fact]
-	public void Job9_RecordsAndAwards_ForTheChosenProfile()
+	public void RecordsAndAwards_ForTheChosenProfile()
 	{
 		using (Session s = Launch())
 		{
@@ -204,7 +204,7 @@ public class StartJobTests
 	}
 
 	[Fact]
-	public void Job10_HelpAndOptions_HowToPlay_Credits_Audio_Back()
+	public void HelpAndOptions_HowToPlay_Credits_Audio_Back()
 	{
 		string prefs;
 		using (Session s = Launch())
