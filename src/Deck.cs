@@ -464,7 +464,7 @@ public class Deck : MonoBehaviour
 			mCards[i].SetPosition(currentPlayerPosition);
 				
 			// This assumes Player_Left is 0 and the seats run 0..3, wrapping 3 back to 0.
-			if((int)currentPlayerPosition < 3)
+			if(currentPlayerPosition < Globals.CardPosition.Player_Bottom)
 				currentPlayerPosition++;
 			else
 				currentPlayerPosition = Globals.CardPosition.Player_Left;
@@ -667,14 +667,14 @@ public class Deck : MonoBehaviour
 	{
 		if(Globals.mCurrentPlayDirection == Globals.PlayDirection.Clockwise)
 		{
-			if((int)playerPosition < 3)
+			if(playerPosition < Globals.CardPosition.Player_Bottom)
 				playerPosition++;
 			else
 				playerPosition = Globals.CardPosition.Player_Left;
 		}
 		else
 		{
-			if((int)playerPosition > 0)
+			if(playerPosition > Globals.CardPosition.Player_Left)
 				playerPosition--;
 			else
 				playerPosition = Globals.CardPosition.Player_Bottom;
@@ -693,8 +693,8 @@ public class Deck : MonoBehaviour
 		
 		if(cardPosition == Globals.CardPosition.Player_Bottom)
 		{
-			Player.mAwardStats[4]++;
-			Player.mAwardStats[5]++;
+			Player.mAwardStats[(int)Player.AwardStats.CardsDrawn_Round]++;
+			Player.mAwardStats[(int)Player.AwardStats.CardsDrawn_Match]++;
 		}
 		
 		for(int i = 0; i < CardsToDeal; ++i)

@@ -341,14 +341,12 @@ public class GamePlayScreen : MonoBehaviour
 		
 		
 		// Iterate through all round stat captions.
-		for(int i=0; i<14; i++)
+		for(int i=0; i<(int)Player.RoundStats.LastEnum; i++)
 		{
 			// The Round Summary screen only shows the Cards Drawn and Fastest Last Card stats;
 			// the Match Summary screen shows every stat.
 			if(mGUIOverlay == GUIOverlay.RoundSummary)
 			{
-				// The stat index is cast to RoundStats, so the loop bound of 14 must match the
-				// number of stats that enum defines.
 				if((Player.RoundStats)i != Player.RoundStats.CardsDrawn
 					&& (Player.RoundStats)i != Player.RoundStats.FastestLastCard)
 					continue;
@@ -378,8 +376,8 @@ public class GamePlayScreen : MonoBehaviour
 				// Only show non-zero values.
 				if(value > 0)
 				{
-					// Show two decimals in seconds for the Time After First Out stat.		
-					if(i==3)
+					// Show two decimals in seconds for the Fastest Last Card stat.		
+					if((Player.RoundStats)i == Player.RoundStats.FastestLastCard)
 					{
 						GUI.Label(contentRect, value.ToString("f2") + "s");
 					}
