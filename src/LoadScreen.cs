@@ -119,7 +119,7 @@ public class LoadScreen : MonoBehaviour
                 else
                     caption += " ";
             }
-            GUI.Box( new Rect( 0, 0, (float)Screen.width, (float)Screen.height ), caption, m_GUIStyle_Caption );
+            GUI.Box( new Rect( 0, 0, Screen.width, Screen.height ), caption, m_GUIStyle_Caption );
         }
     }
 

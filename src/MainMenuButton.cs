@@ -23,7 +23,7 @@ public class MainMenuButton : MonoBehaviour, System.IComparable<MainMenuButton>
     }
 	private void Awake()
 	{
-        m_TextMesh = GetComponentInChildren<TextMesh>() as TextMesh;
+        m_TextMesh = GetComponentInChildren<TextMesh>();
         // Reading renderer.material gives this renderer its own material instance, restored on
         // release.
         m_Material_Released = renderer.material;

@@ -80,7 +80,7 @@ public class PlayerRecords : MonoBehaviour
 		
 		if (denominatorValue > 0)
 		{			
-			test = ((float)numeratorValue / (float)denominatorValue);
+			test = ((float)numeratorValue / denominatorValue);
 		}
 		
 		return (int)(test * 100.0f) + " %";

@@ -371,7 +371,7 @@ public class PlayerStats : MonoBehaviour
 		
 		if (denominatorValue > 0)
 		{			
-			test = ((float)numeratorValue / (float)denominatorValue);
+			test = ((float)numeratorValue / denominatorValue);
 		}
 		
 		return (int)(test * 100.0f) + " %";

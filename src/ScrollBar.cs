@@ -38,7 +38,7 @@ public class ScrollBar : MonoBehaviour
         m_LocalTransform = this.transform;
         // Requires a ScrollBarButton child; every positioning method dereferences it without a
         // check.
-        m_ScrollBarButton = GetComponentInChildren<ScrollBarButton>() as ScrollBarButton;
+        m_ScrollBarButton = GetComponentInChildren<ScrollBarButton>();
         //notches
         if ( m_MaxNotches > 0 && m_NotchPrefab != null )
         {

@@ -174,7 +174,7 @@ public class SharedCode : UnityEngine.MonoBehaviour
 		int sum = 0;
 		foreach (char c in chars)
 		{
-			sum += (int)c;
+			sum += c;
 		}
 
 		char[] sChars = sum.ToString().ToCharArray();
@@ -909,7 +909,7 @@ public class SharedCode : UnityEngine.MonoBehaviour
 
 		float deltaAngle = spreadAngle / totalVelocities;
 
-		float halfWay = (float)totalVelocities * 0.5f;
+		float halfWay = totalVelocities * 0.5f;
 		if (totalVelocities <= 1)
 		{
 			velocities[0] = CalculateVelocity3DFromAngle(startingAngle) * direction.magnitude;
