@@ -55,7 +55,7 @@ public class Player : MonoBehaviour
 	//	  
 	void Awake()
 	{
-		base.useGUILayout = false;
+		useGUILayout = false;
 		// HandleLocation decides the seat; only the four player positions register in
 		// Globals.mPlayers and get a button array.
 		m_CardPosition = GetComponent<HandLocation>().m_Location;

@@ -217,7 +217,7 @@ public partial class PlayingCard : MonoBehaviour, IComparable<PlayingCard>
             {
                     Vector2 position = Globals.GetCardCenterPosition2D(m_CardPosition);
                     if (m_LocalTransform == null)
-                        m_LocalTransform = base.transform;
+                        m_LocalTransform = transform;
                     m_LocalTransform.position = new Vector3(position.x, position.y, m_LocalTransform.position.z);
                     ToggleScale();
             }
@@ -831,7 +831,7 @@ public partial class PlayingCard : MonoBehaviour, IComparable<PlayingCard>
 
                 // The Joker's five penalty cards are dealt after a one second delay so the nuke
                 // effect can play first.
-                base.Invoke("DealNukePenaltyCards", 1.0f);
+                Invoke("DealNukePenaltyCards", 1.0f);
                 ProfileScreen.IncrementRecordsValue(
                     playerPosition, ProfileScreen.ProfileFields.Jokers_Played, 1.0f);
 
@@ -1018,17 +1018,17 @@ public partial class PlayingCard : MonoBehaviour, IComparable<PlayingCard>
     /// </summary>
     private void CheckAwardStatus_Ruthless()
     {
-        bool alreadyNuked = true;
+        bool allNuked = true;
         for (int j = 0; j < Player.mPlayersNuked.Length; j++)
         {
             if (!Player.mPlayersNuked[j])
             {
-                alreadyNuked = false;
+                allNuked = false;
                 break;
             }
         }
 
-        if (alreadyNuked)
+        if (allNuked)
         {
             ProfileScreen.SetAwardsCompleted(Globals.CardPosition.Player_Bottom, ProfileScreen.Awards.Ruthless);
         }
@@ -1334,8 +1334,7 @@ public partial class PlayingCard : MonoBehaviour, IComparable<PlayingCard>
 
     private float DistanceFromTarget()
     {
-        Vector3 position = Globals.GetCardCenterPosition(m_CardPosition);
-        return DistanceFromTarget(position);
+        return DistanceFromTarget(Globals.GetCardCenterPosition(m_CardPosition));
     }
 
     private float DistanceFromTarget(Vector3 centerPosition)
@@ -1593,12 +1592,12 @@ public partial class PlayingCard : MonoBehaviour, IComparable<PlayingCard>
     {
         Vector3 position;
 
-        int orderIndex = Deck.CountCardsInPosition(m_CardPosition);
+        int cardCount = Deck.CountCardsInPosition(m_CardPosition);
         float cardSpacing = 0.2f;
         float zSpacing = 0.05f;
 
-        float zSpacingMax = 0.0f;
-        float spacing = orderIndex * cardSpacing * 0.5f;
+        float fanCoordinate = 0.0f;
+        float spacing = cardCount * cardSpacing * 0.5f;
         position = Globals.GetCardCenterPosition(m_CardPosition);
 
         // Deck cards share one depth; in other positions later cards lie in front.
@@ -1610,36 +1609,36 @@ public partial class PlayingCard : MonoBehaviour, IComparable<PlayingCard>
         switch (m_CardPosition)
         {
             case Globals.CardPosition.Player_Left: 
-                zSpacingMax = position.y; 
-                zSpacingMax += spacing; 
+                fanCoordinate = position.y; 
+                fanCoordinate += spacing; 
                 break;
             case Globals.CardPosition.Player_Right:
-                zSpacingMax = position.y;
-                zSpacingMax -= spacing;
+                fanCoordinate = position.y;
+                fanCoordinate -= spacing;
                 break;
             case Globals.CardPosition.Player_Top:
-                zSpacingMax = position.x;
-                zSpacingMax += spacing;
+                fanCoordinate = position.x;
+                fanCoordinate += spacing;
                 break;
             case Globals.CardPosition.Player_Bottom:
-                zSpacingMax = position.x;
-                zSpacingMax -= spacing;
+                fanCoordinate = position.x;
+                fanCoordinate -= spacing;
                 break;
         }
 
         switch (m_CardPosition)
         {
             case Globals.CardPosition.Player_Left:
-                zSpacingMax = zSpacingMax - (cardSpacing * m_OrderIndex);
+                fanCoordinate = fanCoordinate - (cardSpacing * m_OrderIndex);
                 break;
             case Globals.CardPosition.Player_Right:
-                zSpacingMax = zSpacingMax + (cardSpacing * m_OrderIndex); 
+                fanCoordinate = fanCoordinate + (cardSpacing * m_OrderIndex); 
                 break;
             case Globals.CardPosition.Player_Top:
-                zSpacingMax = zSpacingMax - (cardSpacing * m_OrderIndex); 
+                fanCoordinate = fanCoordinate - (cardSpacing * m_OrderIndex); 
                 break;
             case Globals.CardPosition.Player_Bottom:
-                zSpacingMax = zSpacingMax + (cardSpacing * m_OrderIndex);                 
+                fanCoordinate = fanCoordinate + (cardSpacing * m_OrderIndex);                 
                 break;
         }
 
@@ -1653,11 +1652,11 @@ public partial class PlayingCard : MonoBehaviour, IComparable<PlayingCard>
                 {
                     case Globals.CardPosition.Player_Left:
                     case Globals.CardPosition.Player_Right:
-                        position.y = zSpacingMax;
+                        position.y = fanCoordinate;
                         break;
                     case Globals.CardPosition.Player_Top:
                     case Globals.CardPosition.Player_Bottom:
-                        position.x = zSpacingMax; 
+                        position.x = fanCoordinate; 
                         break;
                 }
                 break;

@@ -24,8 +24,7 @@ public class ProgressBlock : MonoBehaviour, System.IComparable<ProgressBlock> {
 	
 	public int CompareTo(ProgressBlock other)
 	{
-		Vector3 comparee = transform.position;
-		return comparee.y.CompareTo(other.transform.position.y);
+		return transform.position.y.CompareTo(other.transform.position.y);
 	}
 	
 	#endregion

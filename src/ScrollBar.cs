@@ -138,8 +138,7 @@ public class ScrollBar : MonoBehaviour
         // world.
         Ray r = Camera.allCameras[ 0 ].ScreenPointToRay( Input.mousePosition );
         Bounds b = renderer.bounds;
-        bool b2 = b.IntersectRay( r );
-        return b2;
+        return b.IntersectRay( r );
     }
     private void PositionToMouse() 
     {
@@ -168,8 +167,8 @@ public class ScrollBar : MonoBehaviour
                     {
                         // Vertical percentage is measured downward from the top. Example: top 9.4,
                         // bottom 0.6, button at 5.0 gives 4.4 / 8.8 = 0.5.
-                        float a = m_Top - newLocation.y;
-                        OnScroll( this, m_ScrollBarButton, a / m_scrollHeight );
+                        float offset = m_Top - newLocation.y;
+                        OnScroll( this, m_ScrollBarButton, offset / m_scrollHeight );
                     }
                     break;
                 case ScrollDirection.Horizontal:
@@ -185,8 +184,8 @@ public class ScrollBar : MonoBehaviour
                     m_ScrollBarButton.m_LocalTransform.position = newLocation;
                     if ( OnScroll != null )
                     {
-                        float a = newLocation.x - m_Left;
-                        OnScroll( this, m_ScrollBarButton, a / m_scrollHeight );
+                        float offset = newLocation.x - m_Left;
+                        OnScroll( this, m_ScrollBarButton, offset / m_scrollHeight );
                     }
                     break;
             }
@@ -222,8 +221,8 @@ public class ScrollBar : MonoBehaviour
                     m_ScrollBarButton.m_LocalTransform.position = newLocation;
                     if ( OnScroll != null )
                     {
-                        float a = m_Top - newLocation.y;
-                        OnScroll( this, m_ScrollBarButton, a / m_scrollHeight );
+                        float offset = m_Top - newLocation.y;
+                        OnScroll( this, m_ScrollBarButton, offset / m_scrollHeight );
                     }
                     break;
                 case ScrollDirection.Horizontal:
@@ -239,8 +238,8 @@ public class ScrollBar : MonoBehaviour
                     m_ScrollBarButton.m_LocalTransform.position = newLocation;
                     if ( OnScroll != null )
                     {
-                        float a = newLocation.x - m_Left;
-                        OnScroll( this, m_ScrollBarButton, a / m_scrollHeight );
+                        float offset = newLocation.x - m_Left;
+                        OnScroll( this, m_ScrollBarButton, offset / m_scrollHeight );
                     }
                     break;
             }
