@@ -63,9 +63,9 @@ public class AnimateVisibility : MonoBehaviour
 		{
 			// This alternates by remembered state, so renderers toggled from outside are
 			// overwritten on the next switch.
-			bool enabled = !m_Enabled;
-			ToggleRenderers (enabled);
-			if (enabled)
+			bool visible = !m_Enabled;
+			ToggleRenderers (visible);
+			if (visible)
 			{
 				m_WaitDuration = m_VisibleDuration;
 			}

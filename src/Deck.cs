@@ -15,7 +15,7 @@ public class Deck : MonoBehaviour
 	public GUIText m_GUIText_Debug;
 	public TargetCircle m_TargetCircle;
 	public GameObject m_RedArrowPrefab;
-	CardHintBox3D m_CardHintBox_CardHintBox;
+	CardHintBox3D m_CardHintBox;
 	GameObject[] m_RedArrows = new GameObject[4];
 	public static Deck mDeck;
 	bool m_RedArrowDirectionSwitch;
@@ -63,7 +63,7 @@ public class Deck : MonoBehaviour
 		InitializeRedArrows();
 		ToggleRedArrows(false);
 		
-		m_CardHintBox_CardHintBox = GetComponentInChildren<CardHintBox3D>();
+		m_CardHintBox = GetComponentInChildren<CardHintBox3D>();
 		ToggleCardHintBox(false);
 		
 		m_MatchStarted = false;
@@ -157,12 +157,12 @@ public class Deck : MonoBehaviour
 			
 			if(Show)
 			{
-				Vector3 vector = Globals.GetCardCenterPosition(Globals.CardPosition.Pile);
+				Vector3 arrowPosition = Globals.GetCardCenterPosition(Globals.CardPosition.Pile);
 				// z of -15 places the arrows in front of the cards.
-				vector = new Vector3(vector.x, vector.y, -15.0f);
+				arrowPosition = new Vector3(arrowPosition.x, arrowPosition.y, -15.0f);
 				for(int i = 0; i < m_RedArrows.Length; ++i)
 				{
-					m_RedArrows[i].transform.position = vector;
+					m_RedArrows[i].transform.position = arrowPosition;
 					m_RedArrows[i].transform.Translate(new Vector3(m_RedArrowTranslationOffset, 0.0f, 0.0f));
 				}
 			}
@@ -550,7 +550,7 @@ public class Deck : MonoBehaviour
 	/// </summary>
 	void DeterminePlayDirection(Globals.CardPosition positionClockwise, Globals.CardPosition positionCounterClockwise)
 	{
-		int cumulativeValue = 0;
+		int firstNeighbourRank = 0;
 		
 		for(int i = 0; i < 4; ++i)
 		{
@@ -558,27 +558,27 @@ public class Deck : MonoBehaviour
 			{
 				if(mCards[i].m_CardPosition == positionCounterClockwise)
 				{
-					if(cumulativeValue > 0)
+					if(firstNeighbourRank > 0)
 					{
-						if(mCards[i].GetRankValue() > cumulativeValue)
+						if(mCards[i].GetRankValue() > firstNeighbourRank)
 							Globals.mCurrentPlayDirection = Globals.PlayDirection.CounterClockwise;
 						else
 							Globals.mCurrentPlayDirection = Globals.PlayDirection.Clockwise;
 					}
 					else
-						cumulativeValue = mCards[i].GetRankValue();
+						firstNeighbourRank = mCards[i].GetRankValue();
 				}
 				else if(mCards[i].m_CardPosition == positionClockwise)
 				{
-					if(cumulativeValue > 0)
+					if(firstNeighbourRank > 0)
 					{
-						if(mCards[i].GetRankValue() > cumulativeValue)
+						if(mCards[i].GetRankValue() > firstNeighbourRank)
 							Globals.mCurrentPlayDirection = Globals.PlayDirection.Clockwise;
 						else
 							Globals.mCurrentPlayDirection = Globals.PlayDirection.CounterClockwise;
 					}
 					else
-						cumulativeValue = mCards[i].GetRankValue();
+						firstNeighbourRank = mCards[i].GetRankValue();
 				}
 			}
 		}
@@ -1235,17 +1235,17 @@ public class Deck : MonoBehaviour
 		
 		if(winnerPosition == Globals.CardPosition.None && ProfileScreen.mGameType == ProfileScreen.GameType.Elimination)
 		{
-			int numberOfOpponents = 0;
+			int playersRemaining = 0;
 			
 			for(int i = 0; i < Globals.mPlayers.Length; ++i)
 			{
 				if(!Globals.mPlayers[i].m_Eliminated)
-					numberOfOpponents++;
+					playersRemaining++;
 			}
 			
 			// With exactly two players left and the flag set, the current player wins even if
 			// their hand is not empty.
-			if(numberOfOpponents == 2)
+			if(playersRemaining == 2)
 			{
 				// This is a fail safe for the last two people
 				// if the last card is a joker and it was 2 people
@@ -1255,7 +1255,7 @@ public class Deck : MonoBehaviour
 					winnerPosition = Globals.mCurrentPlayerPosition;
 				}
 			}
-			else if(numberOfOpponents == 1)
+			else if(playersRemaining == 1)
 			{
 				for(int i = 0; i < Globals.mPlayers.Length; ++i)
 				{
@@ -1263,9 +1263,9 @@ public class Deck : MonoBehaviour
 						winnerPosition = Globals.mPlayers[i].m_CardPosition;	
 				}
 			}
-			else if(numberOfOpponents <= 0)
+			else if(playersRemaining <= 0)
 			{
-				// No opponents left still counts as game over, but with no winner.
+				// No players left still counts as game over, but with no winner.
 				winnerPosition = Globals.CardPosition.None;
 				return true;
 			}
@@ -1277,7 +1277,7 @@ public class Deck : MonoBehaviour
 	
 	public void ToggleCardHintBox(bool Show)
 	{
-		if(m_CardHintBox_CardHintBox != null)
-			m_CardHintBox_CardHintBox.ToggleEnabled(Show);
+		if(m_CardHintBox != null)
+			m_CardHintBox.ToggleEnabled(Show);
 	}
 }

@@ -33,14 +33,14 @@ void Start()
 	mDoorAnimater = this;
 	// Adds end-of-clip and start-of-clip events at run time; both fire while playing either way,
 	// so the handlers check speed sign.
-	AnimationEvent evt = new AnimationEvent();
-	evt.functionName = "DoorsOpened";
-	evt.time = animation[m_DoorsAnimation].length;
-	animation[m_DoorsAnimation].clip.AddEvent(evt);
-    AnimationEvent evt2 = new AnimationEvent();
-	evt2.functionName = "DoorsClosed";
-	evt2.time = 0;
-	animation[m_DoorsAnimation].clip.AddEvent(evt2);
+	AnimationEvent openedEvent = new AnimationEvent();
+	openedEvent.functionName = "DoorsOpened";
+	openedEvent.time = animation[m_DoorsAnimation].length;
+	animation[m_DoorsAnimation].clip.AddEvent(openedEvent);
+    AnimationEvent closedEvent = new AnimationEvent();
+	closedEvent.functionName = "DoorsClosed";
+	closedEvent.time = 0;
+	animation[m_DoorsAnimation].clip.AddEvent(closedEvent);
 	// Stops any autoplay so the doors stay still until an action is requested.
 	animation.Stop();
 }

@@ -40,9 +40,8 @@ void OnGUI()
     if (m_ButtonCaptions != null && m_Visible)
     {
         Vector2 position = new Vector2(Screen.width * 0.5f + m_PromptOffset.x, Screen.height * 0.5f + m_PromptOffset.y);
-        // Span of the row between the first and last button centres, used to centre it; uses width
-        // since buttons run horizontally.
-        float totalHeight = ((m_ButtonCaptions.Length - 1) * (m_ButtonSize.x + m_ButtonSpacing));
+        // Span of the row between the first and last button centres, used to centre it.
+        float totalWidth = ((m_ButtonCaptions.Length - 1) * (m_ButtonSize.x + m_ButtonSpacing));
         // Both boxes share the same rect, so the additional content is drawn over the background.
         GUI.Box(new Rect(position.x - m_BackgroundSize.x * 0.5f, position.y - m_BackgroundSize.y * 0.5f, m_BackgroundSize.x, m_BackgroundSize.y), m_GUIContent_Background, m_GUIStyle_Background);
         GUI.Box(new Rect(position.x - m_BackgroundSize.x * 0.5f, position.y - m_BackgroundSize.y * 0.5f, m_BackgroundSize.x, m_BackgroundSize.y), m_GUIContent_Additional, m_GUIStyle_Additional);
@@ -50,7 +49,7 @@ void OnGUI()
 
         // E.g. 3 buttons of width 200 with spacing 20 span 440, so the first centre sits 220 left
         // of centre.
-        Vector2 location = new Vector2(position.x - totalHeight * 0.5f + m_ButtonOffset.x, position.y + m_ButtonOffset.y);
+        Vector2 location = new Vector2(position.x - totalWidth * 0.5f + m_ButtonOffset.x, position.y + m_ButtonOffset.y);
          
         for (int i = 0; i < m_ButtonCaptions.Length; i++)
         {

@@ -20,15 +20,15 @@ public event ButtonClicked_EventHandler ButtonClicked;
  
 void Start ()
 {
-    List<MainMenuButton> m_SortedButtons = new List<MainMenuButton>();
+    List<MainMenuButton> sortedButtons = new List<MainMenuButton>();
 
-    m_SortedButtons.AddRange(GetComponentsInChildren<MainMenuButton>()); 
+    sortedButtons.AddRange(GetComponentsInChildren<MainMenuButton>()); 
 
     // Sort uses MainMenuButton's own ordering, so button indices follow it rather than hierarchy
     // order.
-    m_SortedButtons.Sort();
+    sortedButtons.Sort();
 
-    m_MenuButtons = m_SortedButtons.ToArray();
+    m_MenuButtons = sortedButtons.ToArray();
     // Renderers and text meshes are collected once; children added later are not affected by
     // Visible or TextVisible.
     m_RenderableObjects = GetComponentsInChildren<MeshRenderer>();

@@ -364,17 +364,17 @@ public class PlayerStats : MonoBehaviour
 	/// </summary>
 	private string GetRatio(ProfileScreen.ProfileFields numerator, ProfileScreen.ProfileFields denominator)
 	{
-		float test = 0.0f;
+		float ratio = 0.0f;
 		
 		int numeratorValue = int.Parse(ProfileScreen.GetRecordsValue(ProfileScreen.mCurrentProfile, numerator));
 		int denominatorValue = int.Parse(ProfileScreen.GetRecordsValue(ProfileScreen.mCurrentProfile, denominator));
 		
 		if (denominatorValue > 0)
 		{			
-			test = ((float)numeratorValue / denominatorValue);
+			ratio = ((float)numeratorValue / denominatorValue);
 		}
 		
-		return (int)(test * 100.0f) + " %";
+		return (int)(ratio * 100.0f) + " %";
 	}
 	
 	private string GetTimeInSeconds(ProfileScreen.ProfileFields field)

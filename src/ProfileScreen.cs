@@ -672,15 +672,15 @@ public class ProfileScreen : MonoBehaviour {
 	/// </summary>
 	public static XmlNode GetSubNode(XmlNode parent, string childPath)
 	{
-		XmlNode retVal = null;
+		XmlNode existingChild = null;
 		string[] parts = childPath.Split('/');
 		
 		foreach (string s in parts)
 		{
 			if (s != string.Empty)
 			{
-				retVal = parent.SelectSingleNode(s);
-				if (retVal == null)
+				existingChild = parent.SelectSingleNode(s);
+				if (existingChild == null)
 				{
 					parent.AppendChild(parent.OwnerDocument.CreateElement(s));
 				}
